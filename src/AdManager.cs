@@ -3,7 +3,6 @@ using System;
 using ChartboostSDK;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.UI;
 #endregion
 
 public class AdManager : MonoBehaviour

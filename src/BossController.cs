@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Vectrosity;
 
 /// <summary>
 /// Runs a multi-phase boss; each PhaseObjects entry is one phase and its index matches a phase

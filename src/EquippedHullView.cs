@@ -1,6 +1,4 @@
-using Assets.Scripts.UI;
 using UnityEngine;
-using tk2dGui;
 
 public class EquippedHullView : View<MainMenuViewModel>
 {

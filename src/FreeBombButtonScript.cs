@@ -1,4 +1,3 @@
-using Assets.Scripts.Base.Network.Models;
 using UnityEngine;
 
 /// <summary>

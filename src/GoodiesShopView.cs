@@ -1,7 +1,5 @@
 using Assets.Scripts.Base;
-using Assets.Scripts.Services;
 using UnityEngine;
-using tk2dGui;
 using Soomla.Store;
 
 /// <summary>

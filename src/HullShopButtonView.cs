@@ -1,6 +1,4 @@
-using Assets.Scripts.UI;
 using UnityEngine;
-using tk2dGui;
 
 /// <summary>
 /// Hull shop entry button: greyed out and disabled until ProgressLocation is above 0.

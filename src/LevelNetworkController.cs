@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Base.Network;
-using Assets.Scripts.Base.Save;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public static class LevelNetworkController
 {

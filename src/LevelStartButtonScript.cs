@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Base;
-using Assets.Scripts.LevelProgressWindow;
 
 public class LevelStartButtonScript : View<MainMenuViewModel> {
     public PlayButtonView PlayButton;

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Base;
 using Assets.Scripts.Base.Network;
-using Assets.Scripts.Base.Network.NetworkData;
-using Assets.Scripts.Extensions;
-using Assets.Scripts.Services;
-using Assets.Scripts.UI;
 using JetBrains.Annotations;
 using LitJson;
 using UnityEngine;

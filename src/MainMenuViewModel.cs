@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Services;
-using Assets.Scripts.UI;
 using UnityEngine;
-using ViewModelFramework;
 
 /// <summary>
 /// Observable state for the whole main menu; each P&lt;&gt; field is what views bind to, and the

@@ -1,7 +1,4 @@
-using Assets.Scripts.UI;
 using UnityEngine;
-using tk2dGui;
-using Assets.Scripts.Services;
 
 /// <summary>
 /// Level map screen: builds one start button per known level and slides itself in and out with the

@@ -2,8 +2,6 @@ using LitJson;
 using System;
 using UnityEngine;
 using System.Collections;
-using Assets.Controller.Audio;
-using Equationator;
 
 /// <summary>
 /// Refills lives over time. The coroutine is stepped by hand in Update rather than started with

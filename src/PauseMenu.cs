@@ -1,7 +1,5 @@
 using UnityEngine;
-using Assets.Scripts.Base.Code;
 using Assets.Scripts.Base.Network;
-using Assets.Scripts.Base.Network.ViewModels;
 
 /// <summary>
 /// Pause window for a running level. Pausing works by setting Time.timeScale to 0, so every other

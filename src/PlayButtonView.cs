@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Base;
 using Assets.Scripts.Base.Network;
-using Assets.Scripts.Base.Network.NetworkData;
-using Assets.Scripts.UI;
 using UnityEngine;
-using tk2dGui;
 
 /// <summary>
 /// Play button for one level; a level start button fills in Level and FileName before the user can

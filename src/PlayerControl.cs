@@ -5,10 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Base.Network;
-using Assets.Scripts.Base.SFX;
-using Assets.Scripts.Base.Weapons;
-using ZenleVia.Common;
-using ZenleVia.UI;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using Assets.Scripts.UI;
-using Assets.Scripts.Services;
 
 public class PleaseWaitView : View<MainMenuViewModel>
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI;
 using UnityEngine;
 
 public class ReturnToStartScreenButtonView : View<MainMenuViewModel>

@@ -1,5 +1,3 @@
-using Assets.Scripts.Base.Code;
-using Assets.Scripts.Base.Network.ViewModels;
 using UnityEngine;
 
 /// <summary>

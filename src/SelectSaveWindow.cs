@@ -1,11 +1,5 @@
 using System.Linq;
-using Assets.Scripts.Abilities.Effects;
-using Assets.Scripts.Abilities.ViewModels;
-using Assets.Scripts.Base.Extensions;
 using Assets.Scripts.Base.Network;
-using Assets.Scripts.Base.ViewModels;
-using Assets.Scripts.Modifications.ViewModels;
-using Assets.Scripts.Upgrades.ViewModels;
 using UnityEngine;
 
 /// <summary>

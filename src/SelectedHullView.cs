@@ -1,6 +1,4 @@
-using Assets.Scripts.UI;
 using UnityEngine;
-using tk2dGui;
 
 /// <summary>
 /// Shows the hull currently selected in the hull shop; a null selection leaves the previous sprite

@@ -1,6 +1,4 @@
-using Assets.Scripts.Base.Extensions;
 using Assets.Scripts.Base.Network;
-using Assets.Scripts.Upgrades.ViewModels;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using System.Text;
-using Assets.Scripts.Base.Code;
-using Assets.Scripts.Base.Network.ViewModels;
 using UnityEngine;
 using System.Linq;
 

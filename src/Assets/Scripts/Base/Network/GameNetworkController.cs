@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using Assets.Scripts.Base.Network;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using SceneInitialization;
 
 namespace Assets.Scripts.Base.Network
 {
