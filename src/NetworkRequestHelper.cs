@@ -92,7 +92,7 @@ public class NetworkRequestHelper : MonoBehaviour
         string result = www.text.Replace('\uFEFF'.ToString(CultureInfo.InvariantCulture), string.Empty);
         try
         {
-            var err = JsonMapper.ToObject<ErrorNetworkModel>(result);
+            var err = JsonMapper.ToObject<ErrorNetworkModel>(new JsonReader(result) { SkipNonMembers = false });
             Logger.Instance.Log("Post request error: " + err.Error);
             onError(err);
         }
