@@ -43,7 +43,7 @@ public class BackgroundSpawner : MonoBehaviour
             newScript.transform.parent = transform;
             newScript.Speed = data.Speed;
         }
-        else if (newObject.name == "Clouds")
+        else if (prefab.name == "Clouds")
         {
             var newScript = newObject.AddComponent<CloudMove>();
             newScript.transform.parent = transform;

@@ -596,7 +596,8 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
         // 480 frames of shield, fading 30 frames in and out.
         StartCoroutine(BecomeInvincible(480, 30));
         paidBombInstance.transform.parent = _cachedTransform;
-        // The count drops locally before the server confirms.
+        // The count drops locally before the server confirms, so SpendPremiumBobms refuses only a
+        // negative count.
         if (PlayerInfoBuffer.Level != -1)
         {
             UserController.NetworkModel.Bombs--;

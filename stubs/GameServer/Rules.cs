@@ -15,6 +15,15 @@ public class Rules
 {
     readonly Catalogue _cat = new();
     readonly List<Account> _accounts = new();
+    // A file the accounts are kept in between runs, when the GAME_SERVER_ACCOUNTS setting names one.
+    readonly string _file = Environment.GetEnvironmentVariable("GAME_SERVER_ACCOUNTS");
+    static readonly System.Text.Json.JsonSerializerOptions Stored = new() { IncludeFields = true };
+
+    public Rules()
+    {
+        if (File.Exists(_file))
+            _accounts = System.Text.Json.JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(_file), Stored);
+    }
 
     static void Check(bool ok, string code)
     {
@@ -30,7 +39,10 @@ public class Rules
         {
             try
             {
-                return Run(action, p);
+                var reply = Run(action, p);
+                if (_file != null)
+                    File.WriteAllText(_file, System.Text.Json.JsonSerializer.Serialize(_accounts, Stored));
+                return reply;
             }
             catch (ApiError e) when (action == "User/AssociatePlatformId")
             {

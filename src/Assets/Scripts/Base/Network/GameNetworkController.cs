@@ -286,7 +286,7 @@ namespace Assets.Scripts.Base.Network
                 if (onError != null) onError("UserControllerNotInitialized");
                 return;
             }
-            if (UserController.NetworkModel.Bombs < 1)
+            if (UserController.NetworkModel.Bombs < 0)
             {
                 if (onError != null) onError("InsufficientBombs");
                 return;

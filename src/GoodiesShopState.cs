@@ -1,0 +1,5 @@
+public enum GoodiesShopState
+{
+    Hidden,
+    Shown
+}

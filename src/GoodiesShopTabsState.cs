@@ -1,0 +1,6 @@
+public enum GoodiesShopTabsState
+{
+    Lives,
+    Coins,
+    Premium
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks an enemy bullet; nothing is read through it.
+/// </summary>
+public interface IBaseEnemyBulletController
+{
+}

@@ -1,0 +1,4 @@
+public interface ICommand<T>
+{
+    void Execute(T argument);
+}

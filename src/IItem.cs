@@ -1,0 +1,7 @@
+/// <summary>
+/// Something the shops sell, known to the server by its catalogue item id.
+/// </summary>
+public interface IItem
+{
+    int ItemId { get; }
+}

@@ -1,0 +1,7 @@
+public enum MainMenuScreen
+{
+    StartScreen,
+    HullShop,
+    WeaponShop,
+    MapScreen
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Applies one passive skill when called.
+/// </summary>
+public delegate void PassiveSkillEffect();

@@ -1,0 +1,5 @@
+public enum PleaseWaitMessageState
+{
+    Hidden,
+    Shown
+}

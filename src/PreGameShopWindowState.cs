@@ -1,0 +1,5 @@
+public enum PreGameShopWindowState
+{
+    Hidden,
+    Shown
+}
