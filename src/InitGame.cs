@@ -4,7 +4,7 @@ using Soomla.Store;
 using UnityEngine;
 
 /// <summary>
-/// The game's start, in the login scene, kept across scene loads: translations, the store, the
+/// The game's start, in the login scene, kept across scene loads: translations, the store, Facebook, the
 /// log-in, the catalogues and the one ScrollerViewModel the menu views take their models from;
 /// then the main menu, or the gameplay tutorial (level -1) until the account has completed it.
 /// </summary>
@@ -44,6 +44,9 @@ public class InitGame : MonoBehaviour
             StoreEvents.OnSoomlaStoreInitialized += () => SoomlaInitialized = true;
             Inapp = new SoomlaInApp();
         }
+
+        if (!Facebook.Unity.FB.IsInitialized)
+            Facebook.Unity.FB.Init();
 
         Debug.Log("InitGame: logging in");
         bool loggedIn = false;
