@@ -18,19 +18,6 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        // Degrees, applied as Unity does: z first, then x, then y.
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return Axis(y, 0f, 1f, 0f) * Axis(x, 1f, 0f, 0f) * Axis(z, 0f, 0f, 1f);
-        }
-
-        static Quaternion Axis(float degrees, float ax, float ay, float az)
-        {
-            double h = degrees * Mathf.Deg2Rad / 2.0;
-            float s = (float)System.Math.Sin(h);
-            return new Quaternion(ax * s, ay * s, az * s, (float)System.Math.Cos(h));
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(

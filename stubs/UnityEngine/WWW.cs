@@ -20,11 +20,13 @@ namespace UnityEngine
             Send(url, form);
         }
 
-        public bool isDone { get { return _done; } }
+        // As in Unity, a reply is seen no earlier than the frame after the request.
+        readonly int _frame = Time.frameCount;
+        public bool isDone { get { return _done && Time.frameCount > _frame; } }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
-        public override bool keepWaiting { get { return !_done; } }
+        public override bool keepWaiting { get { return !isDone; } }
 
         async void Send(string url, WWWForm form)
         {

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,5 +18,149 @@ public class StartTests
         Assert.Equal(-1, PlayerInfoBuffer.Level);
         Assert.NotEmpty(InitGame.Instance.Scroller.Hulls);
         Assert.Contains(UserController.NetworkModel.SocialId, File.ReadAllText(Application.persistentDataPath + "/save/localmodel.txt"));
+    }
+
+    [Fact]
+    public void ALifeComesBackAfterTheWaitUpToFive()
+    {
+        Game.LogIn();
+        var account = UserController.NetworkModel;
+        account.Lives = 4;
+        account.TimeTillNewLife = 1;
+
+        EngineHost.RunFor(0.9f);
+        Assert.Equal(4, account.Lives);
+        EngineHost.RunFor(0.2f);
+        Assert.Equal(5, account.Lives);
+        Assert.Equal(1800, account.TimeTillNewLife);
+
+        account.TimeTillNewLife = 1;
+        EngineHost.RunFor(1.5f);
+        Assert.Equal(5, account.Lives);
+    }
+
+    [Fact]
+    public void TextsComeInTheSystemLanguageElseInEnglish()
+    {
+        Game.Reset();
+        Views.RegisterBoxes();
+        EngineHost.Language = SystemLanguage.Russian;
+        try
+        {
+            var manager = new GameObject("Translations").AddComponent<TranslationManager>();
+            manager.XmlFile = new TextAsset("<translations><translationGroup param=\"Play\"><text lang=\"English\">Play</text>"
+                + "<text lang=\"Russian\">Играть</text></translationGroup><translationGroup param=\"Close\">"
+                + "<text lang=\"English\">Close</text></translationGroup></translations>");
+            manager.Initialize();
+
+            var label = new GameObject("Label");
+            label.SetActive(false);
+            label.AddComponent<tk2dTextMesh>();
+            label.AddComponent<TranslationLabel>().Parameter = "Play";
+            label.SetActive(true);
+            Assert.Equal("Играть", label.GetComponent<tk2dTextMesh>().text);
+
+            var box = MessageBox.ShowTranslatedWindow("Play", "Close");
+            Assert.Equal("Играть", Views.Text(box, "_message"));
+            Assert.Equal("Close", Views.Text(box, "_okButtonText"));
+            var dialog = DialogBox.ShowTranslatedWindow("Close", "Close", "Play");
+            Assert.Equal("Играть", Views.Text(dialog, "_cancelButtonText"));
+            Assert.Throws<TranslationManager.TranslationException>(() => manager.GetTranslation("Missing"));
+            EngineHost.Frame();
+            Views.Click(box, "_okButtonUiItem");
+            Views.Click(dialog, "_okButtonUiItem");
+        }
+        finally
+        {
+            EngineHost.Language = SystemLanguage.English;
+        }
+    }
+
+    [Fact]
+    public void StackedBoxesPauseTheGameUntilTheLastOneCloses()
+    {
+        Game.Reset();
+        Views.RegisterBoxes();
+        Time.timeScale = 0.5f;
+        string closed = "";
+        var box = MessageBox.ShowWindow("Saved", "OK", () => closed += "box ");
+        var dialog = DialogBox.ShowWindow("Quit?", "Yes", "No", Vector2.zero, () => closed += "yes ", () => closed += "no ");
+        EngineHost.Frame();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("No", Views.Text(dialog, "_cancelButtonText"));
+
+        Views.Click(dialog, "_cancelButtonUiItem");
+        EngineHost.Frame();
+        Assert.True(dialog == null);
+        Assert.Equal(0f, Time.timeScale);
+
+        Views.Click(box, "_okButtonUiItem");
+        EngineHost.Frame();
+        Assert.Equal("no box ", closed);
+        Assert.Equal(0.5f, Time.timeScale);
+    }
+
+    [Fact]
+    public void PleaseWaitFollowsTheStateAndRateAndRestartButtonsAct()
+    {
+        Game.Reset();
+        EngineHost.RegisterScene("LoginScene", () => { });
+        var menu = new MainMenuViewModel();
+        var overlay = new GameObject("PleaseWait").AddComponent<PleaseWaitView>();
+        overlay.SetModel(menu);
+        menu.PleaseWaitMessageWindow = PleaseWaitMessageState.Shown;
+        Assert.Equal(Vector3.zero, overlay.transform.localPosition);
+        menu.PleaseWaitMessageWindow = PleaseWaitMessageState.Hidden;
+        Assert.Equal(new Vector3(0, 50, 0), overlay.transform.localPosition);
+
+        UserController.LocalModel.Rated = false;
+        var rate = new GameObject("Rate");
+        rate.AddComponent<tk2dUIItem>();
+        rate.AddComponent<RateButton>();
+        var restart = new GameObject("Restart");
+        restart.AddComponent<tk2dUIItem>();
+        restart.AddComponent<Restart>();
+        EngineHost.Frame();
+        rate.GetComponent<tk2dUIItem>().SimulateClick();
+        Assert.False(rate.activeSelf);
+        Assert.Contains("\"Rated\":true", File.ReadAllText(Application.persistentDataPath + "/save/localmodel.txt"));
+
+        restart.GetComponent<tk2dUIItem>().SimulateClick();
+        EngineHost.Frame();
+        Assert.Equal("LoginScene", Application.loadedLevelName);
+    }
+}
+
+/// <summary>Builds the views the tests need: every component field of a script gets a child of that name.</summary>
+public static class Views
+{
+    public static T Add<T>(GameObject go) where T : Component
+    {
+        var script = go.AddComponent<T>();
+        for (var t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (typeof(Component).IsAssignableFrom(f.FieldType))
+                {
+                    var child = new GameObject(f.Name);
+                    child.transform.SetParent(go.transform);
+                    f.SetValue(script, child.AddComponent(f.FieldType));
+                }
+        return script;
+    }
+
+    public static void RegisterBoxes()
+    {
+        Resources.Register("Prefabs/MessageBox", EngineHost.Prefab("MessageBox", g => Add<MessageBox>(g)));
+        Resources.Register("Prefabs/DialogBox", EngineHost.Prefab("DialogBox", g => Add<DialogBox>(g)));
+    }
+
+    public static string Text(GameObject view, string field)
+    {
+        return view.transform.Find(field).GetComponent<tk2dTextMesh>().text;
+    }
+
+    public static void Click(GameObject view, string field)
+    {
+        view.transform.Find(field).GetComponent<tk2dUIItem>().SimulateClick();
     }
 }

@@ -1,0 +1,118 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BombComboTests
+{
+    static GameObject ActiveBomb(string name)
+    {
+        return ObjectsCache.SharedObjectsCache.Objects.Select(o => o.Value.GameObject).FirstOrDefault(g => g.name == name && g.activeSelf);
+    }
+
+    [Fact]
+    public void TheFreeBombFiresFromItsButtonThenWaitsOutTheHullsCooldown()
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull());
+        var label = Object.FindObjectOfType<FreeBombButtonScript>().FreeBombTk2DTextMesh;
+        Assert.Equal("+", label.text);
+        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = GameplayScene.ScreenPoint(GameplayScene.FreeBombPos) });
+        EngineHost.Frame();
+        float used = player.FreeBombLastUse;
+        Assert.Equal(Time.time, used, 3);
+        Assert.Same(player.transform, ActiveBomb("Bomb").transform.parent);
+        Assert.True(player.ShieldGameObject.activeSelf);
+        player.TakeDamage(100);
+        Assert.Equal(300, player.Health);
+
+        EngineHost.RunFor(10);
+        Assert.Null(ActiveBomb("Bomb"));
+        Assert.False(player.ShieldGameObject.activeSelf);
+        Assert.Equal("10", label.text);
+        Input.PressKey(KeyCode.B);
+        EngineHost.RunFor(10.1f);
+        Assert.Equal(used, player.FreeBombLastUse);
+        Assert.Equal("+", label.text);
+        Input.PressKey(KeyCode.B);
+        EngineHost.Frame();
+        Assert.NotEqual(used, player.FreeBombLastUse);
+    }
+
+    [Fact]
+    public void EachPaidBombKillsTheEnemiesAndReachesTheServerTheLastOneTooThenTheShopOpens()
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull());
+        EngineHost.RunFor(1);
+        Assert.Equal(3, UserController.NetworkModel.Bombs);
+        for (int left = 2; left >= 0; left--)
+        {
+            var enemy = GameplayScene.Place(GameplayScene.Enemy("Target", 1000), new Vector3(0, 6));
+            Input.PressKey(KeyCode.N);
+            EngineHost.Frame();
+            Assert.NotNull(ActiveBomb("PaidBomb"));
+            Assert.True(Game.RunUntil(() => player.PaidBombAllowUse));
+            Assert.Equal(left, UserController.NetworkModel.Bombs);
+            EngineHost.RunFor(1);
+            Assert.True(enemy.Dead);
+        }
+        Assert.Equal("0", Object.FindObjectOfType<PaidBombButtonScript>().PaidBombTk2DTextMesh.text);
+        Input.PressKey(KeyCode.N);
+        EngineHost.Frame();
+        Assert.True(GameplayBombsShop.Instance.IsShown);
+        Assert.Equal(0, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheTutorialsPaidBombIsSpentLocallyOnLevelMinusOne()
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull(), -1);
+        EngineHost.RunFor(1);
+        // What the tutorial's paid-bomb phrase does.
+        Object.FindObjectOfType<GameplayTutorialDialogs>().PaidBombButton.gameObject.SetActive(true);
+        player.TutorialPaidBomb = 1;
+        Input.PressKey(KeyCode.N);
+        EngineHost.Frame();
+        Assert.NotNull(ActiveBomb("PaidBomb"));
+        Assert.Equal(0, player.TutorialPaidBomb);
+        Assert.True(player.PaidBombAllowUse);
+        Assert.Equal(3, UserController.NetworkModel.Bombs);
+    }
+
+    [Fact]
+    public void KillsBuildTheComboWithItsBannerAndScoreUntilItLapses()
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull());
+        var prefab = GameplayScene.Enemy("Target", 10);
+        for (int i = 0; i < 10; i++)
+            GameplayScene.Place(prefab, new Vector3(0, 6)).TakeDamage(new BulletDamage { Kinetic = 10 });
+        EngineHost.Frame();
+        var combo = Object.FindObjectOfType<Combo>();
+        Assert.Equal("x10", combo.GetComponent<tk2dTextMesh>().text);
+        Assert.Equal("Combo!", combo.CombophraseText.text);
+        Assert.True(combo.ComboPhraseTransform.GetComponent<Animator>().GetBool("RollTime"));
+        Assert.True(combo.Particles1.gameObject.activeSelf);
+        // 100 points times 0.4 plus a fiftieth of the combo: 42 + 44 + ... + 60.
+        Assert.Equal(510, player.Score);
+        EngineHost.RunFor(3.6f);
+        Assert.Equal("x0", combo.GetComponent<tk2dTextMesh>().text);
+    }
+
+    [Theory]
+    [InlineData(9, "")]
+    [InlineData(10, "Combo!")]
+    [InlineData(24, "Combo!")]
+    [InlineData(25, "Super Combo!")]
+    [InlineData(49, "Super Combo!")]
+    [InlineData(50, "Brutal Combo!")]
+    [InlineData(80, "Brutal Combo!")]
+    public void ComboBannersComeAtTenTwentyFiveAndFifty(int hits, string banner)
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull());
+        for (int i = 0; i < hits; i++)
+            player.ComboPlus();
+        var combo = Object.FindObjectOfType<Combo>();
+        Assert.Equal(banner, combo.CombophraseText.text);
+        EngineHost.Frame();
+        Assert.Equal("x" + hits, combo.GetComponent<tk2dTextMesh>().text);
+        Assert.Equal(1 + 0.018f * hits, combo.transform.localScale.x, 4);
+    }
+}

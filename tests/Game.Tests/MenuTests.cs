@@ -1,0 +1,226 @@
+using Assets.Scripts.Base.Network;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    static PlayerMenuView PlayerBar()
+    {
+        return Menu.Make<PlayerMenuView>(v => v.Tutorial = Menu.Make<MenuTutorial>());
+    }
+
+    [Fact]
+    public void PlayerBarShowsTheAccountAndEveryUpdateOfIt()
+    {
+        Menu.LogIn();
+        var bar = PlayerBar();
+        var bombs = Menu.Make<BombsView>();
+        EngineHost.Frame();
+        Assert.Equal(new[] { "x5", "1", "1000", "50", "3" }, new[] { bar.LivesText.text, bar.LevelText.text, bar.CreditText.text, bar.StarMatterText.text, bombs.BombText.text });
+
+        Menu.Call((ok, error) => GameNetworkController.BuyLives(4000002, ok, error));
+        Menu.Call((ok, error) => GameNetworkController.BuyPremiumBombs(3000002, ok, error));
+        Assert.Equal(new[] { "x8", "18", "8" }, new[] { bar.LivesText.text, bar.StarMatterText.text, bombs.BombText.text });
+    }
+
+    [Fact]
+    public void ScreenButtonsChangeTheMenuScreen()
+    {
+        var menu = Menu.LogIn().MainMenu;
+        Menu.Win(0);
+        Menu.Make<MenuTutorial>();
+        var screens = Menu.Screens();
+        var hullShop = Menu.Make<HullShopScreenView>(v => v.gameObject.AddComponent<Animator>()).GetComponent<Animator>();
+        var toHulls = Menu.ScreenButton<HullShopButtonView>(1).gameObject.AddComponent<tk2dUIItem>();
+        var toWeapons = Menu.ScreenButton<WeaponShopButtonView>(2);
+        var toMap = Menu.ScreenButton<MapButtonView>(3);
+        var back = Menu.ScreenButton<ReturnToStartScreenButtonView>(0);
+        EngineHost.Frame();
+        Assert.Equal(0, screens.CurScreen);
+
+        toHulls.SimulateClick();
+        Assert.Equal(MainMenuScreen.HullShop, menu.Screen);
+        Assert.False(hullShop.GetBool("IsUp"));
+        Assert.Same(menu.Scroller.Player.EquippedHull, menu.HullSelectedAtShop);
+        Assert.Equal(new Vector3(0, 50, 0), screens.AllScreens[0].Go.transform.localPosition);
+        Assert.Equal(Vector3.zero, screens.AllScreens[1].Go.transform.localPosition);
+
+        menu.PurchaseWindow = PurchaseConfirmWindow.HullPurchase;
+        Menu.Click(toWeapons);
+        Assert.Equal(MainMenuScreen.WeaponShop, menu.Screen);
+        Assert.Equal(PurchaseConfirmWindow.None, menu.PurchaseWindow);
+        Assert.True(hullShop.GetBool("IsUp"));
+        Assert.Equal(2, screens.CurScreen);
+
+        menu.SlotSelectedAtShop = Menu.Make<WeaponShopSlotView>();
+        Menu.Click(back);
+        Assert.Equal(MainMenuScreen.StartScreen, menu.Screen);
+        Assert.Null(menu.SlotSelectedAtShop);
+        Assert.Equal(0, screens.CurScreen);
+
+        Menu.Click(toMap);
+        Assert.Equal(MainMenuScreen.MapScreen, menu.Screen);
+        Assert.Equal(3, screens.CurScreen);
+
+        Menu.Make<ExitGame>();
+        EngineHost.Frame();
+        Input.PressKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void HullShopButtonIsOffBeforeTheFirstLevelIsDone()
+    {
+        var menu = Menu.LogIn().MainMenu;
+        Menu.Make<MenuTutorial>();
+        var button = Menu.ScreenButton<HullShopButtonView>(1);
+        var sprite = button.gameObject.AddComponent<tk2dSprite>();
+        var item = button.gameObject.AddComponent<tk2dUIItem>();
+        EngineHost.Frame();
+
+        item.SimulateClick();
+        Assert.Equal(MainMenuScreen.StartScreen, menu.Screen);
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f), sprite.color);
+    }
+
+    [Fact]
+    public void EscapeClosesOneLayerAtATimeThenQuits()
+    {
+        var menu = Menu.LogIn().MainMenu;
+        PlayerBar();
+        EngineHost.Frame();
+        menu.Screen = MainMenuScreen.HullShop;
+        menu.PreGameShopWindow = PreGameShopWindowState.Shown;
+        menu.PurchaseWindow = PurchaseConfirmWindow.HullPurchase;
+
+        menu.PleaseWaitMessageWindow = PleaseWaitMessageState.Shown;
+        Escape();
+        MessageBox.ShowTranslatedWindow("Error_UnexpectedError", "MessageBox_CloseButton");
+        menu.PleaseWaitMessageWindow = PleaseWaitMessageState.Hidden;
+        Escape();
+        Assert.Equal(PurchaseConfirmWindow.HullPurchase, menu.PurchaseWindow);
+        Menu.CloseBoxes();
+
+        Escape();
+        Assert.Equal(PurchaseConfirmWindow.None, menu.PurchaseWindow);
+        Assert.Equal(PreGameShopWindowState.Shown, menu.PreGameShopWindow);
+        Escape();
+        Assert.Equal(PreGameShopWindowState.Hidden, menu.PreGameShopWindow);
+        Assert.Equal(MainMenuScreen.HullShop, menu.Screen);
+        Escape();
+        Assert.Equal(MainMenuScreen.StartScreen, menu.Screen);
+        Assert.False(EngineHost.QuitRequested);
+        Escape();
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    static void Escape()
+    {
+        Input.PressKey(KeyCode.Escape);
+        EngineHost.Frame();
+    }
+
+    static PremiumPurchaseButton Goodie(PremiumButtonType type)
+    {
+        return Menu.Make<PremiumPurchaseButton>(v =>
+        {
+            v.gameObject.AddComponent<tk2dUIItem>();
+            v.Type = type;
+        });
+    }
+
+    [Fact]
+    public void GoodiesShopOpensOnItsTabsAndSellsLivesAndBombs()
+    {
+        var scroller = Menu.LogIn();
+        var menu = scroller.MainMenu;
+        var bar = PlayerBar();
+        var shop = Menu.Make<GoodiesShopView>(v => v.gameObject.AddComponent<Animator>());
+        shop.PremiumTab.gameObject.AddComponent<GoodiesShopTabView>().Tab = GoodiesShopTabsState.Premium;
+        var life = Goodie(PremiumButtonType.Life3).GetComponent<tk2dUIItem>();
+        var bomb = Goodie(PremiumButtonType.Bomb1).GetComponent<tk2dUIItem>();
+        EngineHost.Frame();
+
+        bar.GoodiesShopButton.SimulateClick();
+        Assert.Equal(GoodiesShopState.Shown, menu.GoodiesShopWindow);
+        Assert.True(shop.GetComponent<Animator>().GetBool("GoDown"));
+        Assert.Equal(50, shop.PremiumContainer.localPosition.y);
+
+        shop.PremiumTab.SimulateClick();
+        Assert.Equal(GoodiesShopTabsState.Premium, menu.GoodiesShopCurrentTab);
+        Assert.Equal(new[] { 50f, 50f, 0f }, new[] { shop.LivesContainer.localPosition.y, shop.CoinsContainer.localPosition.y, shop.PremiumContainer.localPosition.y });
+        Assert.Equal(-0.02f, shop.PremiumTab.transform.localPosition.z);
+
+        life.SimulateClick();
+        Assert.True(Game.RunUntil(() => menu.PleaseWaitMessageWindow == PleaseWaitMessageState.Hidden));
+        bomb.SimulateClick();
+        Assert.True(Game.RunUntil(() => menu.PleaseWaitMessageWindow == PleaseWaitMessageState.Hidden));
+        Assert.Equal(new[] { 10, 4, 27 }, new[] { scroller.Player.Lives, scroller.Player.Bombs, scroller.Player.StarMatter });
+
+        bar.GoodiesShopBackButton.SimulateClick();
+        Assert.Equal(GoodiesShopState.Hidden, menu.GoodiesShopWindow);
+    }
+
+    [Theory]
+    [InlineData(PremiumButtonType.Life1, "\"Lives\":99", "PreGameShop_Error_MaxLives")]
+    [InlineData(PremiumButtonType.Bomb3, "\"Bombs\":99", "PreGameShop_Error_MaxBombs")]
+    [InlineData(PremiumButtonType.Magnet, "\"CoinMagnet\":true", "PreGameShop_Error_AlreadyHaveCoinMagnet")]
+    [InlineData(PremiumButtonType.ExtraHealth, "\"ExtraHealth\":true", "PreGameShop_Error_AlreadyHaveExtraHealth")]
+    public void GoodiesOverTheirLimitAreRefusedWithoutAsking(PremiumButtonType type, string account, string message)
+    {
+        Menu.LogIn();
+        Menu.Local(account);
+        var button = Goodie(type);
+        EngineHost.Frame();
+
+        button.GetComponent<tk2dUIItem>().SimulateClick();
+        Menu.AssertBox(message);
+        Assert.Equal(50, UserController.NetworkModel.PremiumCoins);
+    }
+
+    [Fact]
+    public void StarMatterPackIsGrantedOnlyWhenTheStorePays()
+    {
+        // Each log-in in this process made a store handler; only the one made now stays.
+        StoreEvents.OnMarketPurchase = null;
+        var scroller = Menu.LogIn();
+        var screens = Menu.Screens();
+        Menu.Make<GoodiesShopView>(v => v.gameObject.AddComponent<Animator>());
+        var button = Menu.Make<IAPButton>(v => v.ItemId = "starmatter500");
+        EngineHost.Frame();
+
+        button.IapButtonUiItem.SimulateClick();
+        Assert.Equal(PleaseWaitMessageState.Hidden, scroller.MainMenu.PleaseWaitMessageWindow);
+        Game.RunUntil(() => false, 0.5f);
+        Assert.Equal(50, UserController.NetworkModel.PremiumCoins);
+
+        SoomlaStore.TestAnswersPaid = true;
+        try
+        {
+            button.IapButtonUiItem.SimulateClick();
+            Assert.True(Game.RunUntil(() => UserController.NetworkModel.PremiumCoins != 50));
+        }
+        finally
+        {
+            SoomlaStore.TestAnswersPaid = false;
+        }
+        Assert.Equal(550, scroller.Player.StarMatter);
+        Assert.Equal("550", screens.StarmatterLabel.text);
+    }
+
+    [Fact]
+    public void RewardedVideoGrantsStarMatter()
+    {
+        var scroller = Menu.LogIn();
+        Menu.Make<AdManager>();
+        var button = Menu.Make<V4VCButton>();
+        EngineHost.Frame();
+        V4VCButton.CheckIfAvailable();
+
+        button.V4VCButtonUiItem.SimulateClick();
+        Assert.True(Game.RunUntil(() => scroller.Player.StarMatter == 55));
+        Menu.AssertBox("V4VC_ThankYou");
+    }
+}
