@@ -15,7 +15,6 @@ public class AccountTests
     public void LinkingFacebookToAnotherSaveLetsThePlayerKeepThatSave()
     {
         // The Facebook account already has a save of its own (made on another device).
-        Facebook.Unity.FB.Init();
         Game.Reset();
         bool made = false;
         UserController.InitUser("fb_" + (Environment.GetEnvironmentVariable("FB_USER_ID") ?? "1000000000000001"), "1", ok => made = ok);
@@ -23,8 +22,7 @@ public class AccountTests
         string linkedId = UserController.NetworkModel.SocialId;
 
         Game.LogIn();
-        Views.RegisterBoxes();
-        var window = Views.Add<SelectSaveWindow>(new GameObject("SelectSave"));
+        var window = Game.Make<SelectSaveWindow>();
         var button = new GameObject("Facebook");
         button.AddComponent<tk2dUIItem>();
         var sprite = button.AddComponent<tk2dSprite>();
@@ -40,9 +38,9 @@ public class AccountTests
         window._LinkedSaveButton.SimulateClick();
         Assert.True(Game.RunUntil(() => UnityEngine.Object.FindObjectOfType<MessageBox>() != null));
         var box = UnityEngine.Object.FindObjectOfType<MessageBox>().gameObject;
-        Assert.Equal(TranslationManager.Instance.GetTranslation("ChooseSave_LinkedSaved"), Views.Text(box, "_message"));
+        Assert.Equal(Menu.T("ChooseSave_LinkedSaved"), Game.Text(box, "_message"));
         EngineHost.Frame();
-        Views.Click(box, "_okButtonUiItem");
+        Game.Click(box, "_okButtonUiItem");
         Assert.True(Game.RunUntil(() => Application.loadedLevelName == "LoginScene"));
         // The restart logs in to the kept save, which has not played the tutorial yet.
         Assert.True(Game.RunUntil(() => Application.loadedLevelName == "Gameplay"));
@@ -97,18 +95,17 @@ public class AccountTests
     public void AnUnknownSavedAccountOffersToQuitOrStartAgain()
     {
         Game.Reset();
-        Views.RegisterBoxes();
         string saved = UserController.LocalModel.SocialId;
         UserController.LocalModel.SocialId = "nobody";
         Application.LoadLevel("LoginScene");
         Assert.True(Game.RunUntil(() => UnityEngine.Object.FindObjectOfType<DialogBox>() != null));
         var dialog = UnityEngine.Object.FindObjectOfType<DialogBox>().gameObject;
-        Assert.Equal(TranslationManager.Instance.GetTranslation("Error_UnexpectedError"), Views.Text(dialog, "_message"));
+        Assert.Equal(Menu.T("Error_UnexpectedError"), Game.Text(dialog, "_message"));
 
         var start = InitGame.Instance;
         UserController.LocalModel.SocialId = saved;
         EngineHost.Frame();
-        Views.Click(dialog, "_cancelButtonUiItem");
+        Game.Click(dialog, "_cancelButtonUiItem");
         EngineHost.RunFrames(2);
         Assert.NotSame(start, InitGame.Instance);
     }

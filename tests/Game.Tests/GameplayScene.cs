@@ -60,8 +60,8 @@ public static class GameplayScene
     /// BossSpline (y 8, x -3..3), EnemySpawner, colliders Top and Bottom (y 15, -15) that stop what leaves the
     /// screen, the ship "Player" (layer 8, anchors, PlayerControl,
     /// PlayerMovementController), HP, XP, Combo, MusicPlayer, GameplaySoundManager, the windows (hidden at y 50)
-    /// and the three HUD buttons with BoxColliders. Every inspector field left empty gets a child object
-    /// carrying its type (see Fill), as the scene's own objects would.
+    /// and the three HUD buttons with BoxColliders. Every inspector field left empty is filled as in a scene
+    /// (see Game.Fill).
     /// </summary>
     public static void Build()
     {
@@ -118,7 +118,10 @@ public static class GameplayScene
         Button<FreeBombButtonScript>("FreeBombButton", root, FreeBombPos).AddComponent<tk2dClippedSprite>();
         Button<PaidBombButtonScript>("PaidBombButton", root, PaidBombPos);
 
-        Fill(root);
+        var all = root.GetComponentsInChildren<Component>(true);
+        foreach (var c in all)
+            if (c.GetType().Assembly == typeof(PlayerControl).Assembly)
+                Game.Fill(c, all);
         pause.SoundButton.AddComponent<tk2dUIItem>();
         pause.SoundButton.SetActive(true);
         root.SetActive(true);
@@ -288,37 +291,5 @@ public static class GameplayScene
         g.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);
         g.AddComponent<T>();
         return g;
-    }
-
-    // Each empty inspector field of the game's scripts under root gets: a script of the scene for a script
-    // type; else a child object named after the field carrying its type (a MeshRenderer too; a GameObject
-    // also a tk2dSprite, a Transform an Animator), inactive as the scene's effects start, but for a button.
-    static void Fill(GameObject root)
-    {
-        var all = root.GetComponentsInChildren<Component>(true);
-        foreach (var c in all)
-        {
-            if (c.GetType().Assembly != typeof(PlayerControl).Assembly)
-                continue;
-            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-            {
-                var t = f.FieldType;
-                if (f.GetValue(c) as UnityEngine.Object != null || !(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
-                    continue;
-                if (t.Assembly == c.GetType().Assembly)
-                {
-                    f.SetValue(c, Array.Find(all, x => t.IsInstanceOfType(x)));
-                    continue;
-                }
-                var part = Obj(f.Name, c.gameObject);
-                part.AddComponent<MeshRenderer>();
-                part.SetActive(t == typeof(tk2dUIItem));
-                if (t == typeof(GameObject))
-                    part.AddComponent<tk2dSprite>();
-                else if (t == typeof(Transform))
-                    part.AddComponent<Animator>();
-                f.SetValue(c, t == typeof(GameObject) ? part : t == typeof(Transform) ? part.transform : (object)(part.GetComponent(t) ?? part.AddComponent(t)));
-            }
-        }
     }
 }

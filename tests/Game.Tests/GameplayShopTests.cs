@@ -6,7 +6,7 @@ public class GameplayShopTests
 {
     static tk2dUIItem BombsButton(PremiumButtonType type)
     {
-        return Menu.Make<PremiumPurchaseButton>(b =>
+        return Game.Make<PremiumPurchaseButton>(b =>
         {
             b.Type = type;
             b._InGameplay = true;
@@ -24,7 +24,7 @@ public class GameplayShopTests
         var wait = GameplayPleaseWaitMessage.Instance;
         var five = BombsButton(PremiumButtonType.Bomb2);
         var ten = BombsButton(PremiumButtonType.Bomb3);
-        var iap = Menu.Make<IAPButton>(b =>
+        var iap = Game.Make<IAPButton>(b =>
         {
             b.IsGameplay = true;
             b.ItemId = SoomlaAssets.starmatter1_item_id;

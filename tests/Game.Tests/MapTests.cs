@@ -15,8 +15,8 @@ public class MapTests
     public void MapHasOneButtonPerLevelAndAnOpenLevelOpensThePreGameShop()
     {
         var menu = Menu.LogIn().MainMenu;
-        Menu.Make<MenuTutorial>();
-        var preGame = Menu.Make<PreGameShopView>();
+        Game.Make<MenuTutorial>();
+        var preGame = Game.Make<PreGameShopView>();
         var map = Menu.MapScreen();
         EngineHost.Frame();
         var buttons = Buttons(map);
@@ -45,7 +45,7 @@ public class MapTests
     public void MapSectionsExistOnlyAroundTheScrollPosition()
     {
         Game.Reset();
-        var map = Menu.Make<MapController>(m =>
+        var map = Game.Make<MapController>(m =>
         {
             m.Areas = Enumerable.Range(0, 10).Select(i => new Area { Index = i, PrefabName = "Section" + i }).ToArray();
             m.ScrollableArea.contentContainer = new GameObject("Content");
@@ -68,9 +68,9 @@ public class MapTests
         var menu = Menu.LogIn().MainMenu;
         Menu.Win(0);
         Menu.Win(1);
-        var tutorial = Menu.Make<MenuTutorial>();
-        Menu.Make<PlayerMenuView>(v => v.Tutorial = tutorial);
-        var paywall = Menu.Make<PaywallWindow>();
+        var tutorial = Game.Make<MenuTutorial>();
+        Game.Make<PlayerMenuView>(v => v.Tutorial = tutorial);
+        var paywall = Game.Make<PaywallWindow>();
         var map = Menu.MapScreen();
         EngineHost.Frame();
         var level2 = Buttons(map)[2];
@@ -111,7 +111,7 @@ public class MapTests
     {
         Menu.LogIn();
         Menu.Local(account);
-        var button = Menu.Make<LevelStartButtonScript>();
+        var button = Game.Make<LevelStartButtonScript>();
         button.SetLevelInfo(level, "level" + level, "Level", "level" + level, paywalled, 30);
 
         var tints = new Dictionary<char, Color[]>
@@ -128,8 +128,8 @@ public class MapTests
     public void PlayButtonStartsTheLevelInGameplay()
     {
         var scroller = Menu.LogIn();
-        Menu.Make<MenuTutorial>();
-        var play = Menu.Make<PlayButtonView>(v =>
+        Game.Make<MenuTutorial>();
+        var play = Game.Make<PlayButtonView>(v =>
         {
             v.FileName = "level0";
             v.Level = 0;

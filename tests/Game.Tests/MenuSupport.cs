@@ -1,24 +1,15 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Base.Network;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// What the menu tests share: a log-in with the menu tutorial done, views built with their tk2d
-/// parts, server calls run to their end, and the message boxes the code shows.
+/// What the menu tests share: a log-in with the menu tutorial done, the menu's screens, server calls
+/// run to their end, and the message boxes the code shows.
 /// </summary>
 public static class Menu
 {
-    static readonly FieldInfo MessageText = typeof(MessageBox).GetField("_message", BindingFlags.Instance | BindingFlags.NonPublic);
-
-    static Menu()
-    {
-        Resources.Register("Prefabs/MessageBox", EngineHost.Prefab("MessageBox", g => Fill(g.AddComponent<MessageBox>())));
-        Resources.Register("Prefabs/DialogBox", EngineHost.Prefab("DialogBox", g => Fill(g.AddComponent<DialogBox>())));
-    }
-
     /// <summary>Logs in a new account; unless asked otherwise both menu tutorial parts are done.</summary>
     public static ScrollerViewModel LogIn(bool menuTutorialDone = true)
     {
@@ -55,48 +46,10 @@ public static class Menu
         UserController.NetworkModel.Update("{\"Success\":true," + keys + "}");
     }
 
-    /// <summary>An active object with the component, its empty scene parts filled (see Fill).</summary>
-    public static T Make<T>(Action<T> set = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        Fill(c);
-        if (set != null)
-            set(c);
-        go.SetActive(true);
-        return c;
-    }
-
-    /// <summary>
-    /// Gives every empty serialized GameObject or component field (views excepted) a child object
-    /// of its own; the game's own components get their parts too.
-    /// </summary>
-    public static Component Fill(Component c)
-    {
-        for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                var type = f.FieldType;
-                if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || typeof(ViewBase).IsAssignableFrom(type)
-                    || type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
-                    continue;
-                var go = new GameObject(f.Name);
-                go.transform.SetParent(c.transform, false);
-                if (type == typeof(GameObject))
-                    f.SetValue(c, go);
-                else if (type == typeof(Transform))
-                    f.SetValue(c, go.transform);
-                else
-                    f.SetValue(c, type.Assembly == typeof(ViewBase).Assembly ? Fill(go.AddComponent(type)) : go.AddComponent(type));
-            }
-        return c;
-    }
-
     /// <summary>The menu's screen switcher with its four screens (start, hull shop, weapon shop, map).</summary>
     public static ScreenController Screens()
     {
-        return Make<ScreenController>(s =>
+        return Game.Make<ScreenController>(s =>
         {
             for (int i = 0; i < 4; i++)
                 s.AllScreens.Add(new MyGUIScreen("Screen" + i, new GameObject("Screen" + i)));
@@ -106,7 +59,7 @@ public static class Menu
     /// <summary>A view that also changes to that screen of the ScreenController.</summary>
     public static T ScreenButton<T>(int screen) where T : Component
     {
-        var button = Make<T>();
+        var button = Game.Make<T>();
         button.gameObject.AddComponent<ChangeScreenButton>().ScreenIndex = screen;
         return button;
     }
@@ -114,12 +67,12 @@ public static class Menu
     /// <summary>The level map: its button prefab, play button and scroll area, as the scene has them.</summary>
     public static MapScreenView MapScreen()
     {
-        var prefab = EngineHost.Prefab("LevelStartButton", g => Fill(g.AddComponent<LevelStartButtonScript>()));
-        return Make<MapScreenView>(v =>
+        var prefab = EngineHost.Prefab("LevelStartButton", g => Game.Fill(g.AddComponent<LevelStartButtonScript>()));
+        return Game.Make<MapScreenView>(v =>
         {
             v.gameObject.AddComponent<Animator>();
             v.LevelStartButtonPrefab = prefab;
-            v.PlayButton = Make<PlayButtonView>();
+            v.PlayButton = Game.Make<PlayButtonView>();
             v.Delta = -100;
             v.LevelScrollableArea.contentContainer = v.ParentObject.gameObject;
         });
@@ -139,7 +92,7 @@ public static class Menu
     /// <summary>The texts of the open message and dialog boxes.</summary>
     public static string[] Boxes()
     {
-        return UnityEngine.Object.FindObjectsOfType<MessageBox>().Select(b => ((tk2dTextMesh)MessageText.GetValue(b)).text).ToArray();
+        return UnityEngine.Object.FindObjectsOfType<MessageBox>().Select(b => Game.Text(b.gameObject, "_message")).ToArray();
     }
 
     /// <summary>Asserts that exactly the translated message is shown, then closes it.</summary>

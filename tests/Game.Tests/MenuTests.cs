@@ -7,7 +7,7 @@ public class MenuTests
 {
     static PlayerMenuView PlayerBar()
     {
-        return Menu.Make<PlayerMenuView>(v => v.Tutorial = Menu.Make<MenuTutorial>());
+        return Game.Make<PlayerMenuView>(v => v.Tutorial = Game.Make<MenuTutorial>());
     }
 
     [Fact]
@@ -15,7 +15,7 @@ public class MenuTests
     {
         Menu.LogIn();
         var bar = PlayerBar();
-        var bombs = Menu.Make<BombsView>();
+        var bombs = Game.Make<BombsView>();
         EngineHost.Frame();
         Assert.Equal(new[] { "x5", "1", "1000", "50", "3" }, new[] { bar.LivesText.text, bar.LevelText.text, bar.CreditText.text, bar.StarMatterText.text, bombs.BombText.text });
 
@@ -29,9 +29,9 @@ public class MenuTests
     {
         var menu = Menu.LogIn().MainMenu;
         Menu.Win(0);
-        Menu.Make<MenuTutorial>();
+        Game.Make<MenuTutorial>();
         var screens = Menu.Screens();
-        var hullShop = Menu.Make<HullShopScreenView>(v => v.gameObject.AddComponent<Animator>()).GetComponent<Animator>();
+        var hullShop = Game.Make<HullShopScreenView>(v => v.gameObject.AddComponent<Animator>()).GetComponent<Animator>();
         var toHulls = Menu.ScreenButton<HullShopButtonView>(1).gameObject.AddComponent<tk2dUIItem>();
         var toWeapons = Menu.ScreenButton<WeaponShopButtonView>(2);
         var toMap = Menu.ScreenButton<MapButtonView>(3);
@@ -53,7 +53,7 @@ public class MenuTests
         Assert.True(hullShop.GetBool("IsUp"));
         Assert.Equal(2, screens.CurScreen);
 
-        menu.SlotSelectedAtShop = Menu.Make<WeaponShopSlotView>();
+        menu.SlotSelectedAtShop = Game.Make<WeaponShopSlotView>();
         Menu.Click(back);
         Assert.Equal(MainMenuScreen.StartScreen, menu.Screen);
         Assert.Null(menu.SlotSelectedAtShop);
@@ -63,7 +63,7 @@ public class MenuTests
         Assert.Equal(MainMenuScreen.MapScreen, menu.Screen);
         Assert.Equal(3, screens.CurScreen);
 
-        Menu.Make<ExitGame>();
+        Game.Make<ExitGame>();
         EngineHost.Frame();
         Input.PressKey(KeyCode.Escape);
         EngineHost.Frame();
@@ -74,7 +74,7 @@ public class MenuTests
     public void HullShopButtonIsOffBeforeTheFirstLevelIsDone()
     {
         var menu = Menu.LogIn().MainMenu;
-        Menu.Make<MenuTutorial>();
+        Game.Make<MenuTutorial>();
         var button = Menu.ScreenButton<HullShopButtonView>(1);
         var sprite = button.gameObject.AddComponent<tk2dSprite>();
         var item = button.gameObject.AddComponent<tk2dUIItem>();
@@ -124,7 +124,7 @@ public class MenuTests
 
     static PremiumPurchaseButton Goodie(PremiumButtonType type)
     {
-        return Menu.Make<PremiumPurchaseButton>(v =>
+        return Game.Make<PremiumPurchaseButton>(v =>
         {
             v.gameObject.AddComponent<tk2dUIItem>();
             v.Type = type;
@@ -137,7 +137,7 @@ public class MenuTests
         var scroller = Menu.LogIn();
         var menu = scroller.MainMenu;
         var bar = PlayerBar();
-        var shop = Menu.Make<GoodiesShopView>(v => v.gameObject.AddComponent<Animator>());
+        var shop = Game.Make<GoodiesShopView>(v => v.gameObject.AddComponent<Animator>());
         shop.PremiumTab.gameObject.AddComponent<GoodiesShopTabView>().Tab = GoodiesShopTabsState.Premium;
         var life = Goodie(PremiumButtonType.Life3).GetComponent<tk2dUIItem>();
         var bomb = Goodie(PremiumButtonType.Bomb1).GetComponent<tk2dUIItem>();
@@ -187,8 +187,8 @@ public class MenuTests
         StoreEvents.OnMarketPurchase = null;
         var scroller = Menu.LogIn();
         var screens = Menu.Screens();
-        Menu.Make<GoodiesShopView>(v => v.gameObject.AddComponent<Animator>());
-        var button = Menu.Make<IAPButton>(v => v.ItemId = "starmatter500");
+        Game.Make<GoodiesShopView>(v => v.gameObject.AddComponent<Animator>());
+        var button = Game.Make<IAPButton>(v => v.ItemId = "starmatter500");
         EngineHost.Frame();
 
         button.IapButtonUiItem.SimulateClick();
@@ -214,8 +214,8 @@ public class MenuTests
     public void RewardedVideoGrantsStarMatter()
     {
         var scroller = Menu.LogIn();
-        Menu.Make<AdManager>();
-        var button = Menu.Make<V4VCButton>();
+        Game.Make<AdManager>();
+        var button = Game.Make<V4VCButton>();
         EngineHost.Frame();
         V4VCButton.CheckIfAvailable();
 

@@ -24,7 +24,7 @@ public class MenuTutorialTests
     public void PartOneLeadsToTheFirstLevel()
     {
         Menu.LogIn(menuTutorialDone: false);
-        var tutorial = Menu.Make<MenuTutorial>();
+        var tutorial = Game.Make<MenuTutorial>();
         Menu.Screens();
         var toMap = Menu.ScreenButton<MapButtonView>(3);
         var map = Menu.MapScreen();
@@ -53,21 +53,21 @@ public class MenuTutorialTests
         var scroller = Menu.LogIn(menuTutorialDone: false);
         Menu.Call((ok, error) => GameNetworkController.SetTutorialState(2, ok, error));
         Menu.Win(0);
-        var tutorial = Menu.Make<MenuTutorial>();
+        var tutorial = Game.Make<MenuTutorial>();
         Menu.Screens();
         var toHulls = Menu.ScreenButton<HullShopButtonView>(1).gameObject.AddComponent<tk2dUIItem>();
-        var hornet = Menu.Make<HullShowcaseView>();
+        var hornet = Game.Make<HullShowcaseView>();
         hornet.SetModel(scroller.Hulls[1]);
-        var buyHull = Menu.Make<HullShopBuyButtonView>();
-        var payHull = Menu.Make<HullShopConfirmPurchaseView>();
-        var equipHull = Menu.Make<HullShopEquipButtonView>();
+        var buyHull = Game.Make<HullShopBuyButtonView>();
+        var payHull = Game.Make<HullShopConfirmPurchaseView>();
+        var equipHull = Game.Make<HullShopEquipButtonView>();
         var back = Menu.ScreenButton<ReturnToStartScreenButtonView>(0);
         var toWeapons = Menu.ScreenButton<WeaponShopButtonView>(2);
-        var slot = Menu.Make<WeaponShopSlotView>(v => v.Number = 1);
-        var plasmagun = Menu.Make<WeaponShopItemView>(v => v.ItemId = 203);
-        var buyWeapon = Menu.Make<WeaponShopBuyButtonView>();
-        var payWeapon = Menu.Make<WeaponShopConfirmCreditsPurchaseView>();
-        var equipWeapon = Menu.Make<WeaponShopEquipButtonView>();
+        var slot = Game.Make<WeaponShopSlotView>(v => v.Number = 1);
+        var plasmagun = Game.Make<WeaponShopItemView>(v => v.ItemId = 203);
+        var buyWeapon = Game.Make<WeaponShopBuyButtonView>();
+        var payWeapon = Game.Make<WeaponShopConfirmCreditsPurchaseView>();
+        var equipWeapon = Game.Make<WeaponShopEquipButtonView>();
         EngineHost.Frame();
         Assert.True(tutorial.Active);
         Action next = tutorial.MessageWindow._NextButtonUiItem.SimulateClick;

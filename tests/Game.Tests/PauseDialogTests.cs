@@ -67,7 +67,7 @@ public class PauseDialogTests
         translations.XmlFile = Resources.Load<TextAsset>("Translation");
         translations.Initialize();
         PlayerInfoBuffer.Level = 0;
-        var dialogs = Menu.Make<GameplayDialogController>();
+        var dialogs = Game.Make<GameplayDialogController>();
         EngineHost.RunFor(2.9f);
         Assert.False(dialogs.Shown);
 

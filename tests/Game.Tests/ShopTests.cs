@@ -12,17 +12,17 @@ public class ShopTests
         var scroller = Menu.LogIn();
         var menu = scroller.MainMenu;
         var player = scroller.Player;
-        Menu.Make<MenuTutorial>();
+        Game.Make<MenuTutorial>();
         var showcases = scroller.Hulls.Select(hull =>
         {
-            var view = Menu.Make<HullShowcaseView>();
+            var view = Game.Make<HullShowcaseView>();
             view.SetModel(hull);
             return view;
         }).ToArray();
-        var buy = Menu.Make<HullShopBuyButtonView>();
-        var window = Menu.Make<HullShopPurchaseConfirmWindowView>();
-        var payStarMatter = Menu.Make<HullShopConfirmPurchaseView>(v => v.Premium = true);
-        var equip = Menu.Make<HullShopEquipButtonView>();
+        var buy = Game.Make<HullShopBuyButtonView>();
+        var window = Game.Make<HullShopPurchaseConfirmWindowView>();
+        var payStarMatter = Game.Make<HullShopConfirmPurchaseView>(v => v.Premium = true);
+        var equip = Game.Make<HullShopEquipButtonView>();
         EngineHost.Frame();
         Assert.Equal(new[] { true, false, false }, showcases.Select(v => v.FocusFrame.activeSelf));
         Assert.Equal(new[] { false, false, true }, showcases.Select(v => v.LockedFrame.activeSelf));
@@ -59,14 +59,14 @@ public class ShopTests
         var scroller = Menu.LogIn();
         var menu = scroller.MainMenu;
         var player = scroller.Player;
-        Menu.Make<MenuTutorial>();
+        Game.Make<MenuTutorial>();
         Menu.Screens();
         var open = Menu.ScreenButton<WeaponShopButtonView>(2);
-        var slot = Menu.Make<WeaponShopSlotView>(v => v.Number = 1);
-        var plasmagun = Menu.Make<WeaponShopItemView>(v => v.ItemId = 203);
-        var buy = Menu.Make<WeaponShopBuyButtonView>();
-        var payCredits = Menu.Make<WeaponShopConfirmCreditsPurchaseView>();
-        var equip = Menu.Make<WeaponShopEquipButtonView>();
+        var slot = Game.Make<WeaponShopSlotView>(v => v.Number = 1);
+        var plasmagun = Game.Make<WeaponShopItemView>(v => v.ItemId = 203);
+        var buy = Game.Make<WeaponShopBuyButtonView>();
+        var payCredits = Game.Make<WeaponShopConfirmCreditsPurchaseView>();
+        var equip = Game.Make<WeaponShopEquipButtonView>();
         EngineHost.Frame();
 
         Menu.Click(open);

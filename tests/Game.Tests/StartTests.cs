@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -43,7 +42,6 @@ public class StartTests
     public void TextsComeInTheSystemLanguageElseInEnglish()
     {
         Game.Reset();
-        Views.RegisterBoxes();
         EngineHost.Language = SystemLanguage.Russian;
         try
         {
@@ -61,14 +59,14 @@ public class StartTests
             Assert.Equal("Играть", label.GetComponent<tk2dTextMesh>().text);
 
             var box = MessageBox.ShowTranslatedWindow("Play", "Close");
-            Assert.Equal("Играть", Views.Text(box, "_message"));
-            Assert.Equal("Close", Views.Text(box, "_okButtonText"));
+            Assert.Equal("Играть", Game.Text(box, "_message"));
+            Assert.Equal("Close", Game.Text(box, "_okButtonText"));
             var dialog = DialogBox.ShowTranslatedWindow("Close", "Close", "Play");
-            Assert.Equal("Играть", Views.Text(dialog, "_cancelButtonText"));
+            Assert.Equal("Играть", Game.Text(dialog, "_cancelButtonText"));
             Assert.Throws<TranslationManager.TranslationException>(() => manager.GetTranslation("Missing"));
             EngineHost.Frame();
-            Views.Click(box, "_okButtonUiItem");
-            Views.Click(dialog, "_okButtonUiItem");
+            Game.Click(box, "_okButtonUiItem");
+            Game.Click(dialog, "_okButtonUiItem");
         }
         finally
         {
@@ -80,21 +78,20 @@ public class StartTests
     public void StackedBoxesPauseTheGameUntilTheLastOneCloses()
     {
         Game.Reset();
-        Views.RegisterBoxes();
         Time.timeScale = 0.5f;
         string closed = "";
         var box = MessageBox.ShowWindow("Saved", "OK", () => closed += "box ");
         var dialog = DialogBox.ShowWindow("Quit?", "Yes", "No", Vector2.zero, () => closed += "yes ", () => closed += "no ");
         EngineHost.Frame();
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("No", Views.Text(dialog, "_cancelButtonText"));
+        Assert.Equal("No", Game.Text(dialog, "_cancelButtonText"));
 
-        Views.Click(dialog, "_cancelButtonUiItem");
+        Game.Click(dialog, "_cancelButtonUiItem");
         EngineHost.Frame();
         Assert.True(dialog == null);
         Assert.Equal(0f, Time.timeScale);
 
-        Views.Click(box, "_okButtonUiItem");
+        Game.Click(box, "_okButtonUiItem");
         EngineHost.Frame();
         Assert.Equal("no box ", closed);
         Assert.Equal(0.5f, Time.timeScale);
@@ -128,39 +125,5 @@ public class StartTests
         restart.GetComponent<tk2dUIItem>().SimulateClick();
         EngineHost.Frame();
         Assert.Equal("LoginScene", Application.loadedLevelName);
-    }
-}
-
-/// <summary>Builds the views the tests need: every component field of a script gets a child of that name.</summary>
-public static class Views
-{
-    public static T Add<T>(GameObject go) where T : Component
-    {
-        var script = go.AddComponent<T>();
-        for (var t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (typeof(Component).IsAssignableFrom(f.FieldType))
-                {
-                    var child = new GameObject(f.Name);
-                    child.transform.SetParent(go.transform);
-                    f.SetValue(script, child.AddComponent(f.FieldType));
-                }
-        return script;
-    }
-
-    public static void RegisterBoxes()
-    {
-        Resources.Register("Prefabs/MessageBox", EngineHost.Prefab("MessageBox", g => Add<MessageBox>(g)));
-        Resources.Register("Prefabs/DialogBox", EngineHost.Prefab("DialogBox", g => Add<DialogBox>(g)));
-    }
-
-    public static string Text(GameObject view, string field)
-    {
-        return view.transform.Find(field).GetComponent<tk2dTextMesh>().text;
-    }
-
-    public static void Click(GameObject view, string field)
-    {
-        view.transform.Find(field).GetComponent<tk2dUIItem>().SimulateClick();
     }
 }
