@@ -23,16 +23,16 @@ public static class Program
 
         EngineHost.LoadScene("Boot");
         string scene = null;
-        for (int i = 0; i < frames && !EngineHost.QuitRequested; i++)
+        bool reached = false;
+        for (int i = 0; i < frames && !reached && !EngineHost.QuitRequested; i++)
         {
             EngineHost.Frame();
             if (scene != Application.loadedLevelName)
                 Console.WriteLine("Frame " + Time.frameCount + ": scene " + (scene = Application.loadedLevelName));
-            if (scene == "MainMenu" || scene == "Gameplay")
-                break;
+            reached = scene == "MainMenu" || scene == "Gameplay";
             System.Threading.Thread.Sleep(5);
         }
-        Console.WriteLine(scene == "MainMenu" || scene == "Gameplay" ? "Reached " + scene : "Stopped in " + scene);
-        return EngineHost.Errors.Count == 0 && (scene == "MainMenu" || scene == "Gameplay") ? 0 : 1;
+        Console.WriteLine((reached ? "Reached " : "Stopped in ") + scene);
+        return EngineHost.Errors.Count == 0 && reached ? 0 : 1;
     }
 }

@@ -10,7 +10,7 @@ public record Level(string Name, bool Paywall, int Price);
 public class Catalogue
 {
     // Weapons.json "Type": the client's enum WeaponType.
-    public const int NA = 0, Front = 1, Rear = 2;
+    public const int Front = 1, Rear = 2;
 
     public static readonly string FilesDir = Path.Combine(AppContext.BaseDirectory, "Files");
 

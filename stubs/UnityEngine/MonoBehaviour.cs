@@ -20,10 +20,6 @@ namespace UnityEngine
                 if (c.owner == this && c.method == methodName) c.done = true;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (var c in EngineHost.Coroutines)
-                if (c.owner == this) c.done = true;
-        }
+        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
     }
 }

@@ -32,8 +32,7 @@ public class BombComboTests
         EngineHost.RunFor(10.1f);
         Assert.Equal(used, player.FreeBombLastUse);
         Assert.Equal("+", label.text);
-        Input.PressKey(KeyCode.B);
-        EngineHost.Frame();
+        Game.Press(KeyCode.B);
         Assert.NotEqual(used, player.FreeBombLastUse);
     }
 
@@ -46,8 +45,7 @@ public class BombComboTests
         for (int left = 2; left >= 0; left--)
         {
             var enemy = GameplayScene.Place(GameplayScene.Enemy("Target", 1000), new Vector3(0, 6));
-            Input.PressKey(KeyCode.N);
-            EngineHost.Frame();
+            Game.Press(KeyCode.N);
             Assert.NotNull(ActiveBomb("PaidBomb"));
             Assert.True(Game.RunUntil(() => player.PaidBombAllowUse));
             Assert.Equal(left, UserController.NetworkModel.Bombs);
@@ -55,8 +53,7 @@ public class BombComboTests
             Assert.True(enemy.Dead);
         }
         Assert.Equal("0", Object.FindObjectOfType<PaidBombButtonScript>().PaidBombTk2DTextMesh.text);
-        Input.PressKey(KeyCode.N);
-        EngineHost.Frame();
+        Game.Press(KeyCode.N);
         Assert.True(GameplayBombsShop.Instance.IsShown);
         Assert.Equal(0, Time.timeScale);
     }
@@ -69,8 +66,7 @@ public class BombComboTests
         // What the tutorial's paid-bomb phrase does.
         Object.FindObjectOfType<GameplayTutorialDialogs>().PaidBombButton.gameObject.SetActive(true);
         player.TutorialPaidBomb = 1;
-        Input.PressKey(KeyCode.N);
-        EngineHost.Frame();
+        Game.Press(KeyCode.N);
         Assert.NotNull(ActiveBomb("PaidBomb"));
         Assert.Equal(0, player.TutorialPaidBomb);
         Assert.True(player.PaidBombAllowUse);

@@ -280,9 +280,7 @@ public static class GameplayScene
 
     static void Spline(string name, GameObject root, params Vector3[] points)
     {
-        var spline = Obj(name, root).AddComponent<CurvySpline>();
-        foreach (var p in points)
-            Obj("CP", spline.gameObject, p);
+        Obj(name, root).AddComponent<CurvySpline>().Add(points);
     }
 
     static GameObject Button<T>(string name, GameObject root, Vector3 position) where T : Component

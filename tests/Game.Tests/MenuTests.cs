@@ -65,8 +65,7 @@ public class MenuTests
 
         Game.Make<ExitGame>();
         EngineHost.Frame();
-        Input.PressKey(KeyCode.Escape);
-        EngineHost.Frame();
+        Game.Press(KeyCode.Escape);
         Assert.True(EngineHost.QuitRequested);
     }
 
@@ -96,30 +95,24 @@ public class MenuTests
         menu.PurchaseWindow = PurchaseConfirmWindow.HullPurchase;
 
         menu.PleaseWaitMessageWindow = PleaseWaitMessageState.Shown;
-        Escape();
+        Game.Press(KeyCode.Escape);
         MessageBox.ShowTranslatedWindow("Error_UnexpectedError", "MessageBox_CloseButton");
         menu.PleaseWaitMessageWindow = PleaseWaitMessageState.Hidden;
-        Escape();
+        Game.Press(KeyCode.Escape);
         Assert.Equal(PurchaseConfirmWindow.HullPurchase, menu.PurchaseWindow);
         Menu.CloseBoxes();
 
-        Escape();
+        Game.Press(KeyCode.Escape);
         Assert.Equal(PurchaseConfirmWindow.None, menu.PurchaseWindow);
         Assert.Equal(PreGameShopWindowState.Shown, menu.PreGameShopWindow);
-        Escape();
+        Game.Press(KeyCode.Escape);
         Assert.Equal(PreGameShopWindowState.Hidden, menu.PreGameShopWindow);
         Assert.Equal(MainMenuScreen.HullShop, menu.Screen);
-        Escape();
+        Game.Press(KeyCode.Escape);
         Assert.Equal(MainMenuScreen.StartScreen, menu.Screen);
         Assert.False(EngineHost.QuitRequested);
-        Escape();
+        Game.Press(KeyCode.Escape);
         Assert.True(EngineHost.QuitRequested);
-    }
-
-    static void Escape()
-    {
-        Input.PressKey(KeyCode.Escape);
-        EngineHost.Frame();
     }
 
     static PremiumPurchaseButton Goodie(PremiumButtonType type)

@@ -3,12 +3,6 @@ using Xunit;
 
 public class PauseDialogTests
 {
-    static void Press(KeyCode key)
-    {
-        Input.PressKey(key);
-        EngineHost.Frame();
-    }
-
     [Fact]
     public void BackPausesAndResumesAndQuitEndsTheLevelAsALoss()
     {
@@ -16,14 +10,14 @@ public class PauseDialogTests
         var pause = PauseMenu.Instance;
         new GameObject("Back").AddComponent<BackButtonController>().Pausemenu = pause;
 
-        Press(KeyCode.Escape);
+        Game.Press(KeyCode.Escape);
         Assert.True(pause.IsShown);
         Assert.Equal(0f, Time.timeScale);
-        Press(KeyCode.Escape);
+        Game.Press(KeyCode.Escape);
         Assert.False(pause.IsShown);
         Assert.Equal(1f, Time.timeScale);
 
-        Press(KeyCode.Escape);
+        Game.Press(KeyCode.Escape);
         pause.QuitButton.SimulateClick();
         var lose = WinFailWindow.FailScreen;
         Assert.False(pause.IsShown);
@@ -132,7 +126,7 @@ public class PauseDialogTests
         tutorial.Background.SimulateClick();
         EngineHost.Frame();
         Assert.True(tutorial.Shown);
-        Press(KeyCode.B);
+        Game.Press(KeyCode.B);
         EngineHost.Frame();
         Assert.False(tutorial.Shown);
         Assert.Equal(1f, Time.timeScale);

@@ -84,6 +84,13 @@ public static class Game
         return true;
     }
 
+    /// <summary>A key that goes down in the next frame, which then runs.</summary>
+    public static void Press(KeyCode key)
+    {
+        Input.PressKey(key);
+        EngineHost.Frame();
+    }
+
     /// <summary>An active object with the component, its empty scene parts filled (see Fill).</summary>
     public static T Make<T>(Action<T> set = null) where T : Component
     {
