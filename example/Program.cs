@@ -1,6 +1,7 @@
 // The host's part, standing in for the Unity player: points the engine stand-in at a save folder and the
 // resources, registers one builder per scene that creates only the scene's root objects, loads the boot
-// scene and runs the frame loop until Application.Quit or a frame limit. Debug.Log prints to the console.
+// scene and runs the frame loop until Application.Quit or a frame limit. Debug.Log prints to the console; the
+// messages the game's Logger keeps on screen are printed at the end.
 using System;
 using UnityEngine;
 
@@ -32,6 +33,9 @@ public static class Program
             reached = scene == "MainMenu" || scene == "Gameplay";
             System.Threading.Thread.Sleep(5);
         }
+        var kept = typeof(Logger).GetField("_messages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        foreach (var message in (System.Collections.Generic.List<string>)kept.GetValue(Logger.Instance))
+            Console.WriteLine("Logger: " + message);
         Console.WriteLine((reached ? "Reached " : "Stopped in ") + scene);
         return EngineHost.Errors.Count == 0 && reached ? 0 : 1;
     }
