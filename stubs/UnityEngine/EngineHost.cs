@@ -228,9 +228,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 c.Sleep();
-                StopCoroutines(c);
-                if (c.awoken) c.Send("OnDestroy");
-                c.destroyed = true;
+                End(c);
                 c.go.components.Remove(c);
             }
             else o.destroyed = true;
@@ -245,14 +243,17 @@ namespace UnityEngine
             if (p != null) p.children.Remove(g.transform);
         }
 
+        // A component's end: its coroutines stop, OnDestroy if it ever woke, then Unity's null.
+        static void End(Component c)
+        {
+            StopCoroutines(c);
+            if (c.awoken) c.Send("OnDestroy");
+            c.destroyed = true;
+        }
+
         static void Dispose(GameObject g)
         {
-            foreach (var c in g.components.ToArray())
-            {
-                StopCoroutines(c);
-                if (c.awoken) c.Send("OnDestroy");
-                c.destroyed = true;
-            }
+            foreach (var c in g.components.ToArray()) End(c);
             g.destroyed = true;
             Objects.Remove(g);
             foreach (var t in g.transform.children.ToArray()) Dispose(t.gameObject);

@@ -61,10 +61,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            foreach (var a in type.GetCustomAttributes(true))
-                if (a.GetType().Name == "RequireComponent")
-                    foreach (var f in a.GetType().GetFields())
-                        if (f.GetValue(a) is Type req && GetComponent(req) == null) AddComponent(req);
+            foreach (RequireComponent a in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(a.m_Type0) == null) AddComponent(a.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (activeInHierarchy) c.Wake();

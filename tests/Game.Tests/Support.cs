@@ -36,7 +36,6 @@ public static class Game
     {
         EngineHost.Reset();
         Input.EndFrame();
-        Time.timeScale = 1f;
         EngineHost.RegisterScene("LoginScene", () =>
         {
             var root = new GameObject("InitGame");
