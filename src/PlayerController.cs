@@ -483,7 +483,7 @@ public class PlayerController : Controller
 
 
 
-        foreach (KeyValuePair<int, UserLocalModel.EquippedWeaponsClass> weapons in UserController.LocalModel.EquippedWeaponsOnHulls)
+        foreach (UserLocalModel.EquippedWeaponsOnHull weapons in UserController.LocalModel.EquippedWeaponsOnHulls)
         {
             HullViewModel hull = _player.OwnedHulls.FirstOrDefault(h => h.ItemId == weapons.Key);
             if (hull == null)

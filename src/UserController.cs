@@ -155,7 +155,7 @@ public static class UserController {
     /// </summary>
     private static void FillNewLocalModel()
     {
-        LocalModel.EquippedWeaponsOnHulls = new List<KeyValuePair<int, UserLocalModel.EquippedWeaponsClass>>();
+        LocalModel.EquippedWeaponsOnHulls = new List<UserLocalModel.EquippedWeaponsOnHull>();
         LocalModel.Music = true;
     }
 
@@ -166,7 +166,7 @@ public static class UserController {
     public static void UpdateLocalModel(PlayerViewModel player)
     {
         LocalModel.SocialId = NetworkModel.SocialId;
-        LocalModel.EquippedWeaponsOnHulls = new List<KeyValuePair<int, UserLocalModel.EquippedWeaponsClass>>();
+        LocalModel.EquippedWeaponsOnHulls = new List<UserLocalModel.EquippedWeaponsOnHull>();
         foreach(var hullViewModel in player.OwnedHulls)
         {
             var weapons = new int[hullViewModel.FrontWeaponSlots];
@@ -176,7 +176,7 @@ public static class UserController {
             for (int i = 0; i < hullViewModel.RearWeaponSlots; i++)
                 rearweapons[i] = hullViewModel.EquippedRearWeapons[i].ItemId;
 
-            LocalModel.EquippedWeaponsOnHulls.Add(new KeyValuePair<int, UserLocalModel.EquippedWeaponsClass>(hullViewModel.ItemId, new UserLocalModel.EquippedWeaponsClass(weapons, rearweapons)));
+            LocalModel.EquippedWeaponsOnHulls.Add(new UserLocalModel.EquippedWeaponsOnHull { Key = hullViewModel.ItemId, Value = new UserLocalModel.EquippedWeaponsClass(weapons, rearweapons) });
 
         }
 

@@ -20,11 +20,18 @@ public class UserLocalModel
         public int[] RearWeapons { get; private set; }
     }
 
+    /// <summary>A hull's id and its loadout, saved as {"Key":..,"Value":..}.</summary>
+    public class EquippedWeaponsOnHull
+    {
+        public int Key;
+        public EquippedWeaponsClass Value;
+    }
+
     private string _saveFolder;
     private string _localFileName;
 
     public string SocialId;
-    public List<KeyValuePair<int, EquippedWeaponsClass>> EquippedWeaponsOnHulls = new List<KeyValuePair<int, EquippedWeaponsClass>>();
+    public List<EquippedWeaponsOnHull> EquippedWeaponsOnHulls = new List<EquippedWeaponsOnHull>();
 
     public UserLocalModel(string saveFolder, string localFileName)
         : this()

@@ -47,9 +47,10 @@ public static class Game
     }
 
     /// <summary>
-    /// Logs in as InitGame does, on a new account unless asked for the saved one, and returns the
-    /// root model once a scene after the login scene is loaded. A new account has done the gameplay
-    /// tutorial unless asked otherwise, so the log-in leads to MainMenu.
+    /// Logs in as InitGame does, on a new account unless asked for the saved one (its local model read
+    /// again from the file, as a new start does), and returns the root model once a scene after the
+    /// login scene is loaded. A new account has done the gameplay tutorial unless asked otherwise, so
+    /// the log-in leads to MainMenu.
     /// </summary>
     public static ScrollerViewModel LogIn(bool newAccount = true, bool tutorialDone = true)
     {
@@ -64,6 +65,8 @@ public static class Game
                 Assert.True(RunUntil(() => done));
             }
         }
+        else
+            typeof(UserController).GetMethod("LoadLocalModel", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         Application.LoadLevel("LoginScene");
         Assert.True(RunUntil(() => Application.loadedLevelName == "MainMenu" || Application.loadedLevelName == "Gameplay"));
         return InitGame.Instance.Scroller;
