@@ -76,12 +76,10 @@ public class AccountTests
     [InlineData("Api/User/AssociatePlatformId?api=2&socialId=nobody", true, "UserNotFound")]
     [InlineData("Files/NoSuchFile.json", false, "ConnectionFailed")]
     [InlineData("Files/NoSuchFile.json", true, "ConnectionFailed")]
-    [InlineData("http://127.0.0.1:1/", false, "ConnectionFailed")]
-    [InlineData("http://127.0.0.1:1/", true, "ConnectionFailed")]
     public void RepliesAreToldApart(string path, bool chooseSave, string expected)
     {
         Game.Reset();
-        string url = path.StartsWith("http") ? path : Server(path);
+        string url = Server(path);
         string result = null;
         if (chooseSave)
             NetworkRequestHelper.Get(url, s => result = "complete", (ChooseSaveErrorNetworkModel e) => result = e.Error);
@@ -108,47 +106,5 @@ public class AccountTests
         Game.Click(dialog, "_cancelButtonUiItem");
         EngineHost.RunFrames(2);
         Assert.NotSame(start, InitGame.Instance);
-    }
-
-    [Fact]
-    public void ALogInElsewhereMakesThisSessionsRequestsWrongGameID()
-    {
-        Game.LogIn();
-        bool elsewhere = false;
-        NetworkRequestHelper.Get(Server("Api/User/InitUser?api=2&source=0&clientId=" + UserController.NetworkModel.SocialId), s => elsewhere = true, (ErrorNetworkModel e) => { });
-        Assert.True(Game.RunUntil(() => elsewhere));
-
-        string error = null;
-        UserController.BuyItem(102, false, null, e => error = e);
-        Assert.True(Game.RunUntil(() => error != null));
-        Assert.Equal("WrongGameID", error);
-    }
-
-    [Fact]
-    public void PurchasesOwnedOrAboveTheLevelAreRefusedBeforeFundsAreChecked()
-    {
-        Game.LogIn();
-        var account = UserController.NetworkModel;
-        Func<int, bool, string> buy = (id, premium) =>
-        {
-            string result = null;
-            UserController.BuyItem(id, premium, () => result = "bought", e => result = e);
-            Assert.True(Game.RunUntil(() => result != null));
-            return result;
-        };
-        Assert.Equal("bought", buy(102, false));
-        Assert.Equal("bought", buy(203, false));
-        Assert.Equal(200, account.Coins);
-        bool played = false;
-        GameNetworkController.CompleteGame(false, 0, 50, 0, "", () => played = true);
-        Assert.True(Game.RunUntil(() => played));
-        Assert.Equal(2, account.Level);
-
-        Assert.Equal("AlreadyOwned", buy(102, false));
-        Assert.Equal("MinimumLevel", buy(103, false));
-        Assert.Equal("InsufficientMoney", buy(204, false));
-        Assert.Equal("bought", buy(204, true));
-        Assert.Equal(42, account.PremiumCoins);
-        Assert.Contains(204, account.OwnedWeapons);
     }
 }

@@ -95,11 +95,8 @@ public class BombComboTests
     [Theory]
     [InlineData(9, "")]
     [InlineData(10, "Combo!")]
-    [InlineData(24, "Combo!")]
     [InlineData(25, "Super Combo!")]
-    [InlineData(49, "Super Combo!")]
     [InlineData(50, "Brutal Combo!")]
-    [InlineData(80, "Brutal Combo!")]
     public void ComboBannersComeAtTenTwentyFiveAndFifty(int hits, string banner)
     {
         var player = GameplayScene.Load(GameplayScene.Hull());

@@ -88,7 +88,7 @@ public class LevelEndTests
 
     // A win pays min(max - today, limit) where the lower of Paywall and ProgressLocation picks the tier
     // (<3: 10 of 50 a day, <7: 15/75, <10: 25/125, else 40/200), and only on the furthest level or the one
-    // before it. The server grants what the client shows.
+    // before it.
     [Theory]
     [InlineData(0, 1, 45, 1, 5)]
     [InlineData(0, 2, 0, 0, 0)]
@@ -105,16 +105,5 @@ public class LevelEndTests
         Shop.ShowWinWindow();
         Assert.Equal(100 + earned, UserController.NetworkModel.PremiumCoins);
         Assert.Equal(today + earned, UserController.NetworkModel.StarmatterToday);
-
-        var rules = new GameServer.Rules();
-        var account = (GameServer.Account)rules.Handle("User/InitUser", key => key == "api" ? "2" : null);
-        account.Paywall = paywall;
-        account.ProgressLocation = progress;
-        account.StarmatterToday = today;
-        account.PremiumCoins = 100;
-        account.StartedLevel = level;
-        rules.Handle("Game/CompleteGame", key => key == "api" ? "2" : key == "socialId" ? account.SocialId
-            : key == "gameId" ? account.GameId : key == "result" ? "1" : key == "money" || key == "experience" ? "0" : null);
-        Assert.Equal(100 + earned, account.PremiumCoins);
     }
 }

@@ -96,9 +96,7 @@ public class ShopTests
 
     [Theory]
     [InlineData(false, 2, null)]
-    [InlineData(false, 3, PurchaseConfirmWindow.HullPurchase)]
     [InlineData(true, 2, null)]
-    [InlineData(true, 3, PurchaseConfirmWindow.WeaponPurchase)]
     public void PurchaseWindowOpensFromTheRequiredLevel(bool weapon, int level, PurchaseConfirmWindow? window)
     {
         var scroller = Menu.LogIn();

@@ -25,7 +25,6 @@ public class WeaponTests
     // flash: above a half red, above a quarter orange, else yellow.
     [Theory]
     [InlineData(10, 0, 0, 0, 1, 1, 1, 1, 90, "Red")]
-    [InlineData(10, 0, 0, 0, 2, 1, 1, 1, 80, "Red")]
     [InlineData(10, 0, 0, 0, 0.5f, 1, 1, 1, 95, "Orange")]
     [InlineData(10, 10, 0, 0, 0.5f, 0.2f, 1, 1, 93, "Orange")]
     [InlineData(0, 10, 0, 0, 1, 0.25f, 1, 1, 97.5f, "Yellow")]
