@@ -101,7 +101,7 @@ namespace UnityEngine
             for (float t = 0; t < seconds - 1e-5f && !QuitRequested; t += deltaTime) Frame(deltaTime);
         }
 
-        /// <summary>Destroys every object (OnDisable/OnDestroy run), forgets scenes and pending work, resets Time.</summary>
+        /// <summary>Destroys every object (OnDisable/OnDestroy run), forgets scenes, pending work and ignored layer pairs, resets Time.</summary>
         public static void Reset()
         {
             foreach (var g in Objects.ToArray())
@@ -112,6 +112,7 @@ namespace UnityEngine
             destroys.Clear();
             scenes.Clear();
             Physics2D.contacts.Clear();
+            Array.Clear(Physics2D.ignored);
             Errors.Clear();
             PendingScene = null;
             QuitRequested = false;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Physics2D (bodies move by velocity; trigger/collision messages when two
-// active colliders' bounds overlap and one has a Rigidbody2D; Raycast against the bounds).
+// active colliders' bounds overlap, one has a Rigidbody2D and the layer collision matrix lets their layers meet;
+// Raycast against the bounds).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +9,13 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        // The layer collision matrix: true where two layers do not meet (every layer meets every layer at first).
+        internal static readonly bool[,] ignored = new bool[32, 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
+        }
 
         static List<Collider2D> Colliders()
         {
@@ -35,7 +43,7 @@ namespace UnityEngine
             var now = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
-                    if ((rbs[i] != null || rbs[j] != null) && rbs[i] != rbs[j]
+                    if ((rbs[i] != null || rbs[j] != null) && rbs[i] != rbs[j] && !ignored[cols[i].gameObject.layer, cols[j].gameObject.layer]
                         && min[i].x <= max[j].x && min[j].x <= max[i].x && min[i].y <= max[j].y && min[j].y <= max[i].y)
                         now.Add(cols[i].id < cols[j].id ? (cols[i], cols[j]) : (cols[j], cols[i]));
             var old = new HashSet<(Collider2D, Collider2D)>(contacts);

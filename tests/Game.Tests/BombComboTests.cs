@@ -13,6 +13,7 @@ public class BombComboTests
     public void TheFreeBombFiresFromItsButtonThenWaitsOutTheHullsCooldown()
     {
         var player = GameplayScene.Load(GameplayScene.Hull());
+        var enemy = GameplayScene.Place(GameplayScene.Enemy("Target", 100), new Vector3(0, 6));
         var label = Object.FindObjectOfType<FreeBombButtonScript>().FreeBombTk2DTextMesh;
         Assert.Equal("+", label.text);
         Input.SetTouches(new Touch { phase = TouchPhase.Began, position = GameplayScene.ScreenPoint(GameplayScene.FreeBombPos) });
@@ -25,6 +26,8 @@ public class BombComboTests
         Assert.Equal(300, player.Health);
 
         EngineHost.RunFor(10);
+        // The bomb's one shot leaves the ship and hits the enemy above it.
+        Assert.Equal(50, enemy.Health);
         Assert.Null(ActiveBomb("Bomb"));
         Assert.False(player.ShieldGameObject.activeSelf);
         Assert.Equal("10", label.text);

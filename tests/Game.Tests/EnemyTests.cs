@@ -33,7 +33,12 @@ public class EnemyTests
         Assert.True(first.TakeDamage(new BulletDamage { Kinetic = 30 }));
         Assert.Equal(42, player.Score);
         Assert.Equal(2, Object.FindObjectsOfType<CoinController>().Length);
+        // Steered under them, its shots flying up through them, the ship picks up both coins, worth 5 each.
+        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = GameplayScene.ScreenPoint(Vector3.zero) });
+        EngineHost.Frame();
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = GameplayScene.ScreenPoint(new Vector3(-4, 0)) });
         EngineHost.RunFor(3);
+        Assert.Equal(10, player.Coins);
         Assert.False(first.gameObject.activeSelf);
         // The second leaves the end of its spline alive and goes back to the pool.
         Assert.False(second.gameObject.activeSelf);
@@ -78,7 +83,7 @@ public class EnemyTests
             scoundrel.Firerate = 0.5f;
             scoundrel.BulletPrefab = EngineHost.Prefab("YellowShot", b =>
             {
-                GameplayScene.Body(b, 0.1f, false);
+                GameplayScene.Body(b, 0.1f, false, GameplayScene.EnemyShotLayer);
                 GameplayScene.Add(b, "YellowShotBulletControl", new { _damage = 20f, velocity = 10f });
             });
         }
@@ -87,7 +92,7 @@ public class EnemyTests
             var bank = new BulletBank();
             bank.bullets.Add(new BulletBankEntry { prefab = EngineHost.Prefab("EnemyShot", b =>
             {
-                GameplayScene.Body(b, 0.1f, true);
+                GameplayScene.Body(b, 0.1f, true, GameplayScene.EnemyShotLayer);
                 GameplayScene.Add(b, "EnemyBulletMLBulletControl", new { _damage = 20f });
             }) });
             var source = gun.AddComponent<BulletSourceScript>();

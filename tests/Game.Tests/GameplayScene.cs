@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Pixelnest.BulletML;
 using UnityEngine;
@@ -12,7 +13,11 @@ using Xunit;
 /// </summary>
 public static class GameplayScene
 {
-    /// <summary>Where the HUD camera (orthographic size 12.8 at z -10) sees the Pause, Free- and Paid-bomb buttons.</summary>
+    /// <summary>The layers: the ship and enemies where the beams' masks (257, 513) look for them, then player shots,
+    /// enemy shots and pickups.</summary>
+    public const int ShipLayer = 8, EnemyLayer = 9, PlayerShotLayer = 10, EnemyShotLayer = 11, PickupLayer = 12;
+
+    /// <summary>Where the HUD camera (orthographic size 12.8 at z -30, before the tutorial's z -20) sees the Pause, Free- and Paid-bomb buttons.</summary>
     public static readonly Vector3 PausePos = new Vector3(6, 11, 0), FreeBombPos = new Vector3(-6, -11, 0), PaidBombPos = new Vector3(6, -11, 0);
 
     /// <summary>
@@ -58,16 +63,21 @@ public static class GameplayScene
     /// <summary>
     /// The scene: HudCamera, FrameCounter, splines Spline1 (x -4) and Spline2 (x 4) from y 14 down to -14 and
     /// BossSpline (y 8, x -3..3), EnemySpawner, colliders Top and Bottom (y 15, -15) that stop what leaves the
-    /// screen, the ship "Player" (layer 8, anchors, PlayerControl,
+    /// screen, the ship "Player" (ShipLayer, anchors, PlayerControl,
     /// PlayerMovementController), HP, XP, Combo, MusicPlayer, GameplaySoundManager, the windows (hidden at y 50)
     /// and the three HUD buttons with BoxColliders. Every inspector field left empty is filled as in a scene
-    /// (see Game.Fill).
+    /// (see Game.Fill); the layer collision matrix lets pickups meet only the ship, player shots only enemies, enemy
+    /// shots and enemies the ship (Default, where Top and Bottom are, meets every layer).
     /// </summary>
     public static void Build()
     {
+        var meet = new[] { (PickupLayer, ShipLayer), (PlayerShotLayer, EnemyLayer), (EnemyShotLayer, ShipLayer), (EnemyLayer, ShipLayer) };
+        for (int a = ShipLayer; a <= PickupLayer; a++)
+            for (int b = ShipLayer; b <= PickupLayer; b++)
+                Physics2D.IgnoreLayerCollision(a, b, !meet.Contains((a, b)) && !meet.Contains((b, a)));
         var root = new GameObject("Scene");
         root.SetActive(false);
-        var camera = Obj("HudCamera", root, new Vector3(0, 0, -10)).AddComponent<Camera>();
+        var camera = Obj("HudCamera", root, new Vector3(0, 0, -30)).AddComponent<Camera>();
         camera.orthographicSize = 12.8f;
         Obj("FrameCounter", root).AddComponent<FrameCounter>();
         Spline("Spline1", root, new Vector3(-4, 14), new Vector3(-4, 0), new Vector3(-4, -14));
@@ -78,7 +88,7 @@ public static class GameplayScene
         Obj("Bottom", root, new Vector3(0, -15)).AddComponent<BoxCollider2D>().size = new Vector2(30, 1);
 
         var ship = Obj("Player", root);
-        ship.layer = 8;
+        ship.layer = ShipLayer;
         ship.AddComponent<tk2dSprite>();
         ship.AddComponent<Rigidbody2D>();
         ship.AddComponent<BoxCollider2D>();
@@ -136,13 +146,13 @@ public static class GameplayScene
             ((world.y - c.y) / camera.orthographicSize + 1) / 2 * Screen.height);
     }
 
-    /// <summary>A plain enemy prefab registered as Prefabs/Enemies/&lt;name&gt;: tag Enemy, layer 9, a 4x1 collider,
+    /// <summary>A plain enemy prefab registered as Prefabs/Enemies/&lt;name&gt;: tag Enemy, EnemyLayer, a 4x1 collider,
     /// EnemyControl (resists 1, 10 collision damage, two Coin drops worth 5) and EnemySplineWalker.</summary>
     public static GameObject Enemy(string name, float health = 30, int score = 100)
     {
         var coin = EngineHost.Prefab("Coin", g =>
         {
-            Body(g, 0.3f, true);
+            Body(g, 0.3f, true, PickupLayer);
             var c = g.AddComponent<CoinController>();
             c.Worth = 5;
             c.MagnetSpeed = 10;
@@ -150,7 +160,7 @@ public static class GameplayScene
         var prefab = EngineHost.Prefab(name, g =>
         {
             g.tag = "Enemy";
-            g.layer = 9;
+            g.layer = EnemyLayer;
             g.AddComponent<MeshRenderer>();
             g.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
             var e = g.AddComponent<EnemyControl>();
@@ -187,7 +197,7 @@ public static class GameplayScene
     {
         var shot = EngineHost.Prefab("BlueShot", g =>
         {
-            Body(g, 0.1f, false);
+            Body(g, 0.1f, false, PlayerShotLayer);
             g.AddComponent<tk2dSpriteAnimator>();
             g.AddComponent<BluePlasmaBulletControl>().Velocity = 20;
         });
@@ -211,7 +221,7 @@ public static class GameplayScene
         var bank = new BulletBank();
         bank.bullets.Add(new BulletBankEntry { name = "MLShot", prefab = EngineHost.Prefab("MLShot", g =>
         {
-            Body(g, 0.1f, true);
+            Body(g, 0.1f, true, PlayerShotLayer);
             g.AddComponent<tk2dSpriteAnimator>();
             g.AddComponent<PlayerBulletMLBulletControl>();
         }) });
@@ -245,9 +255,10 @@ public static class GameplayScene
         return c;
     }
 
-    /// <summary>A Rigidbody2D with a box collider of that half size.</summary>
-    public static void Body(GameObject g, float half, bool trigger)
+    /// <summary>A Rigidbody2D with a box collider of that half size, on that layer.</summary>
+    public static void Body(GameObject g, float half, bool trigger, int layer)
     {
+        g.layer = layer;
         g.AddComponent<Rigidbody2D>();
         var box = g.AddComponent<BoxCollider2D>();
         box.size = new Vector2(half * 2, half * 2);
@@ -259,10 +270,22 @@ public static class GameplayScene
         Resources.Register("Prefabs/Weapons/" + sprite, EngineHost.Prefab(sprite, g => setup(g.AddComponent<T>())));
     }
 
+    // A bomb with its BulletML source on it, firing "<name>Shot" (PlayerParticleBulletMLBulletControl, 50 kinetic).
     static GameObject Bomb(string name)
     {
+        var bank = new BulletBank();
+        bank.bullets.Add(new BulletBankEntry { name = name + "Shot", prefab = EngineHost.Prefab(name + "Shot", g =>
+        {
+            Body(g, 0.1f, true, PlayerShotLayer);
+            g.AddComponent<tk2dSprite>();
+            g.AddComponent<tk2dSpriteAnimator>();
+            var shot = g.AddComponent<PlayerParticleBulletMLBulletControl>();
+            shot.Particles = g.AddComponent<ParticleSystem>();
+            shot.Damage = new BulletDamage { Kinetic = 50 };
+        }) });
         return EngineHost.Prefab(name, g =>
         {
+            g.AddComponent<BulletSourceScript>().bank = bank;
             var boom = g.AddComponent<BoomScript>();
             boom.Animator = g.AddComponent<tk2dSpriteAnimator>();
             boom.BoomFrames = 10;

@@ -104,7 +104,7 @@ public class ShipTests
         {
             var pickup = EngineHost.Prefab("Repair", g =>
             {
-                GameplayScene.Body(g, 0.3f, true);
+                GameplayScene.Body(g, 0.3f, true, GameplayScene.PickupLayer);
                 g.AddComponent<HealControl>().Heal = 1;
             });
             ObjectsCache.SharedObjectsCache.GetGameObject(pickup, player.transform.position);
