@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's start, in the login scene, kept across scene loads: translations, the store, Facebook, the
-/// log-in, the catalogues and the one ScrollerViewModel the menu views take their models from;
-/// then the main menu, or the gameplay tutorial (level -1) until the account has completed it.
+/// saved music choice, the log-in, the catalogues and the one ScrollerViewModel the menu views take their
+/// models from; then the main menu, or the gameplay tutorial (level -1) until the account has completed it.
 /// </summary>
 public class InitGame : MonoBehaviour
 {
@@ -48,6 +48,10 @@ public class InitGame : MonoBehaviour
         if (!Facebook.Unity.FB.IsInitialized)
             Facebook.Unity.FB.Init();
 
+        // The saved music choice; the mute state outlives scenes, so it is set, not toggled, on each start.
+        if (SoundManager.IsMusicMuted() == UserController.LocalModel.Music)
+            SoundManager.MuteMusic();
+
         Debug.Log("InitGame: logging in");
         bool loggedIn = false;
         // UserUpdated is raised inside the log-in reply, just before Initialized is set.
@@ -58,9 +62,12 @@ public class InitGame : MonoBehaviour
 
         Debug.Log("InitGame: loading the hull, weapon and level catalogues");
         int loaded = 0;
-        HullNetworkController.LoadModels(() => loaded++, ShowError);
-        WeaponNetworkController.LoadModels(() => loaded++, ShowError);
-        LevelNetworkController.LoadModels(() => loaded++, ShowError);
+        // One error box for the three loads, whichever fails first.
+        bool failed = false;
+        System.Action<string> onError = error => { if (!failed) ShowError(error); failed = true; };
+        HullNetworkController.LoadModels(() => loaded++, onError);
+        WeaponNetworkController.LoadModels(() => loaded++, onError);
+        LevelNetworkController.LoadModels(() => loaded++, onError);
         while (loaded < 3)
             yield return null;
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -37,17 +38,27 @@ public class MusicTests
     }
 
     [Fact]
-    public void ThePauseMenusSoundButtonMutesTheMusicAndSavesTheChoice()
+    public void ThePauseMenusSoundButtonMutesTheMusicAndSavesTheChoiceThatANewStartApplies()
     {
         GameplayScene.Load(GameplayScene.Hull());
-        var pause = PauseMenu.Instance;
-        var sound = pause.SoundButton.GetComponent<tk2dUIItem>();
+        var sound = PauseMenu.Instance.SoundButton.GetComponent<tk2dUIItem>();
         string saved = Application.persistentDataPath + "/save/localmodel.txt";
 
         sound.SimulateClick();
         Assert.True(SoundManager.IsMusicMuted());
         Assert.False(UserController.LocalModel.Music);
         Assert.Contains("\"Music\":false", File.ReadAllText(saved));
+        Assert.True(PauseMenu.Instance.Crossout.activeSelf);
+
+        // A new start as a new process makes it (the music plays, the local model is read from its file),
+        // then another through the login scene: the music stays muted and the pause menu shows it.
+        SoundManager.MuteMusic();
+        typeof(UserController).GetMethod("LoadLocalModel", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        Game.LogIn(newAccount: false);
+        GameplayScene.Load(GameplayScene.Hull());
+        var pause = PauseMenu.Instance;
+        sound = pause.SoundButton.GetComponent<tk2dUIItem>();
+        Assert.True(SoundManager.IsMusicMuted());
         Assert.True(pause.Crossout.activeSelf);
 
         sound.SimulateClick();

@@ -12,7 +12,29 @@ public class StartTests
         UserController.LocalModel.SocialId = null;
         EngineHost.LoadScene("Boot");
 
+        // Once logged in, the server goes: the three catalogue loads fail and one box offers to start again,
+        // which leaves the box count as it was (boxes of earlier tests may have been destroyed uncounted).
+        int count = MessageBox.Count;
+        var baseUri = typeof(InitGame).Assembly.GetType("Assets.Scripts.Base.Network.PathGenerator").GetField("BaseUri");
+        string server = (string)baseUri.GetValue(null);
+        Assert.True(Game.RunUntil(() => InitGame.Instance != null));
+        EngineHost.Frame();
+        System.Action serverGoes = () => baseUri.SetValue(null, "http://127.0.0.1:1/");
+        UserController.UserUpdated += serverGoes;
+        try
+        {
+            Assert.True(Game.RunUntil(() => Object.FindObjectOfType<DialogBox>() != null));
+            Assert.False(Game.RunUntil(() => Object.FindObjectsOfType<DialogBox>().Length > 1, 1f));
+        }
+        finally
+        {
+            UserController.UserUpdated -= serverGoes;
+            baseUri.SetValue(null, server);
+        }
+        Game.Click(Object.FindObjectOfType<DialogBox>().gameObject, "_cancelButtonUiItem");
+
         Assert.True(Game.RunUntil(() => Application.loadedLevelName == "Gameplay"));
+        Assert.Equal(count, MessageBox.Count);
         Assert.True(UserController.Initialized);
         Assert.Equal(-1, PlayerInfoBuffer.Level);
         Assert.NotEmpty(InitGame.Instance.Scroller.Hulls);

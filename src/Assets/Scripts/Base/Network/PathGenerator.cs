@@ -6,7 +6,7 @@ namespace Assets.Scripts.Base.Network
 {
     internal static class PathGenerator
     {
-        public static readonly string BaseUri = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:80/";
+        public static string BaseUri = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:80/";
 
         public static string Path(string additionalUri)
         {
