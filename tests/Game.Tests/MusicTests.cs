@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -53,7 +52,6 @@ public class MusicTests
         // A new start as a new process makes it (the music plays, the local model is read from its file),
         // then another through the login scene: the music stays muted and the pause menu shows it.
         SoundManager.MuteMusic();
-        typeof(UserController).GetMethod("LoadLocalModel", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         Game.LogIn(newAccount: false);
         GameplayScene.Load(GameplayScene.Hull());
         var pause = PauseMenu.Instance;
