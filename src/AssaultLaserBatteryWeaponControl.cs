@@ -50,8 +50,7 @@ public class AssaultLaserBatteryWeaponControl : BaseWeaponControl
 			                                                                   : _weaponTransform.position
 			                                                                   - new Vector3(weaponWithRel, 0));
 		
-		// Right shot mirrors the left one when a middle anchor exists; the no-anchor branch uses
-		// the same subtraction as the left shot.
+		// Right shot mirrors the left one.
 		GameObject bullet3 = ObjectsCache.SharedObjectsCache.GetGameObject(ProjectilePrefab,
 			                                                                   (MiddleAnchor != null)
 			                                                                   ? MiddleAnchor.position +
@@ -62,7 +61,7 @@ public class AssaultLaserBatteryWeaponControl : BaseWeaponControl
 			                                                                           0.3f)
 			                                                                   :
 			                                                                   _weaponTransform.position
-			                                                                   - new Vector3(weaponWithRel, 0));
+			                                                                   + new Vector3(weaponWithRel, 0));
 
 		IBasePlayerBulletController controller1 =
 			bullet1.GetComponent(typeof (IBasePlayerBulletController)) as IBasePlayerBulletController;

@@ -25,7 +25,7 @@ public class BoomScript : MonoBehaviour
 	private PlayerControl _player;
 
 
-	void Start ()
+	void Awake ()
 	{
 		this._bulletMlWeaponControl = this.GetComponent<BaseEnemyBulletMLWeaponControl> ();
 		this._bulletSourceScript = this.GetComponent<BulletSourceScript> ();
@@ -72,7 +72,7 @@ public class BoomScript : MonoBehaviour
 			if (this._bulletSourceScript != null)
 				this._bulletSourceScript.enabled = false;
 			this.Animator.Play (FinishAnimation);
-			this.Animator.AnimationCompleted += this.AnimationCompleted;
+			this.Animator.AnimationCompleted = this.AnimationCompleted;
 		}
 	}
 

@@ -25,15 +25,15 @@ public class CoinController : MonoBehaviour
 	
     private void Start()
     {
-		// With the magnet active, no fall velocity is set; Update moves the coin toward the player
-		// instead.
-		if(!UserController.NetworkModel.CoinMagnet)
+		// With the magnet active outside level -1, no fall velocity is set; Update moves the coin
+		// toward the player instead.
+		if(PlayerInfoBuffer.Level == -1 || !UserController.NetworkModel.CoinMagnet)
         _cachedRigidbody2D.velocity = -Vector2.up * Speed;
     }
 	
     private void OnEnable()
     {
-		if(!UserController.NetworkModel.CoinMagnet)
+		if(PlayerInfoBuffer.Level == -1 || !UserController.NetworkModel.CoinMagnet)
         _cachedRigidbody2D.velocity = -Vector2.up * Speed;
     }
 	

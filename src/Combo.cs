@@ -99,5 +99,6 @@ public class Combo : MonoBehaviour {
 
 	public void OnDestroy(){
 		_player.ComboTextAction -= Rollout;
+		_musicplayer.ComboTextAction -= Rollout;
 	}
 }

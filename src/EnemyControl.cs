@@ -121,8 +121,8 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 				// The same value goes in as damage and as maximum, so the blink ratio is 1 and
 				// always shows red.
 				TakeDamage((Health/8.0f), (Health/8.0f));
+				return;
 			}
-			return;
 		}
 		TakeDamage((IsBoss) ? (Health/8.0f) : (Health), (IsBoss) ? (Health/8.0f) : (Health));
 	}
@@ -301,6 +301,7 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 	private void Reset() {
 		Health = MaxHealth;
 		_alreadyDead = false;
+		_blinking = false;
 		// Setting this to now gives a fresh enemy 0.5 s before it can take collision damage.
 		_lastCollisionTime = Time.time;
 		_cachedTransform.localScale = new Vector3(1, 1, 1);

@@ -25,12 +25,12 @@ public class EnemySpawner : MonoBehaviour {
 		{
 			jsonEnemies = JsonMapper.ToObject<List<NewJsonEnemyModel>>(PlayerInfoBuffer.LevelData.Enemies);
 		}
-		catch (JsonException) { return; }
+		catch (JsonException e) { Debug.LogError(e); return; }
 
 		foreach (var jsonEnemy in jsonEnemies)
 		{			
 			var tempSplines = new List<EnemySpline>();
-			foreach (var jsonEnemySpline in jsonEnemy.Splines)
+			foreach (var jsonEnemySpline in jsonEnemy.Splines ?? new NewJsonEnemyModel.JsonSpline[0])
 			{
 				// Spline names in the level data must match scene objects; a name with no match
 				// throws here.

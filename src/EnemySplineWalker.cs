@@ -87,8 +87,8 @@ public class EnemySplineWalker : MonoBehaviour {
 
 	public void SetSplines(List<EnemySpline> splines) {
 		_splines = splines;
-		// The list must hold at least one spline, otherwise this throws.
-		_spline = _splines[0].Spline;
+		// An empty list leaves the walker without a spline, so the enemy stays where it spawned.
+		_spline = _splines.Count > 0 ? _splines[0].Spline : null;
 		_splineNum = 0;
 		_mTf = 0.0f;
 	}

@@ -33,7 +33,7 @@ public class FreeBombButtonScript : PlayerMovementControllerRaycastable {
         // Seconds left until the next use. The value goes negative once the cooldown is over,
         // which switches the label to "+".
         var timeLeft = _player.FreeBombCd - (Time.time - _player.FreeBombLastUse);
-        FreeBombTk2DTextMesh.text = timeLeft > 0 ? timeLeft.ToString("##") : "+";
+        FreeBombTk2DTextMesh.text = timeLeft > 0 ? timeLeft.ToString("0") : "+";
 		// The 0.01 threshold is used so that float noise near the end of the cooldown still counts
 		// as ready.
 		InnerSpinny.GetComponent<MeshRenderer> ().enabled = (timeLeft < 0.01f);
@@ -46,7 +46,7 @@ public class FreeBombButtonScript : PlayerMovementControllerRaycastable {
 
 		// Clips the sprite to show cooldown progress. With no time left the right edge sits at
 		// 0.875. When the bomb is just used, it sits at 0.875 - 0.775 = 0.1.
-		Self.clipTopRight = new Vector2((0.875f - ((_player.FreeBombCd - (Time.time - _player.FreeBombLastUse)) / _player.FreeBombCd) * 0.775f), 1.0f);
+		Self.clipTopRight = new Vector2((0.875f - (Mathf.Max(0f, _player.FreeBombCd - (Time.time - _player.FreeBombLastUse)) / _player.FreeBombCd) * 0.775f), 1.0f);
 
     }
 

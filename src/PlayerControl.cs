@@ -423,11 +423,13 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
         {
             return;
         }
-        // Each heal adds 15 % of MaxHealth: with MaxHealth 200 that is 30, capped at 200.
+        // Each heal adds 15 % of MaxHealth: with MaxHealth 200 that is 30, capped at 200 (400 with
+        // extra health, which the Health setter doubles).
+        float maxHealth = (PlayerInfoBuffer.Level != -1 && UserController.NetworkModel.ExtraHealth) ? MaxHealth * 2.0f : MaxHealth;
         _health += MaxHealth*0.15f;
-        if (_health > MaxHealth)
+        if (_health > maxHealth)
         {
-            _health = MaxHealth;
+            _health = maxHealth;
         }
         // Order matters. Leaving the alarm stage sets color 1, and the check below resets it to 0
         // if health is also above a third.

@@ -7,10 +7,12 @@ public class RandomExplosion : Explosion {
 	public float minTime, maxTime, minRange, maxRange;
 	private float _lastExpTime, _deltaTime;
 	private int _repeat, _i;
+	private bool _started;
 	public bool NoCache;
 	public float Shakelength, Shakedeltatime, Shakedeltacoord;
 
 	void Start () {
+		_started = true;
 		_lastExpTime = Time.time;
 		_deltaTime = 0;
 		FindObjectOfType<PlayerControl>().ShakeScreen(Shakelength, Shakedeltatime, Shakedeltacoord);
@@ -21,16 +23,18 @@ public class RandomExplosion : Explosion {
 	}
 
 	/// <summary>
-	/// Calling Start again on reuse resets the counters and shakes the screen once more.
+	/// Calling Start again on reuse resets the counters and shakes the screen once more; the first
+	/// enable leaves it to the engine's own Start.
 	/// </summary>
 	void OnEnable() {
-		Start();
+		if (_started) Start();
 	}
 	
 	void Update () {
 		// When NoCache is set the object keeps spawning blasts forever.
 		if ((_i >= _repeat) && (!NoCache)) {
 			ObjectsCache.SharedObjectsCache.DisableObject (gameObject);
+			return;
 		}
 		// The first blast fires at once because _deltaTime starts at 0; each later gap is random
 		// between minTime and maxTime.

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 
 public static class ShuffleList
 {
+    private static readonly Random Rng = new Random();
+
     /// <summary>
     /// Shuffles in place from the end, swapping each slot with a random slot at or before it.
     /// </summary>
     public static void Shuffle<T>(this IList<T> list)
     {
-        var rng = new Random();
+        var rng = Rng;
         int n = list.Count;
         while (n > 1)
         {

@@ -60,9 +60,9 @@ public class WinFailWindow : GameplayWindowControllerBase
         Renew();
         // Continue stays disabled and greyed out until the server confirms the result, so leaving
         // early cannot drop the report.
-        ContinueButtonUiItem.enabled = false;
-        ContinueButtonSprite.color = Color.gray;
-        // The tutorial reports nothing to the server, so its Continue button stays disabled.
+        ContinueButtonUiItem.enabled = PlayerInfoBuffer.Level == -1;
+        ContinueButtonSprite.color = PlayerInfoBuffer.Level == -1 ? Color.white : Color.gray;
+        // The tutorial reports nothing to the server, so its Continue button is enabled at once.
         if (PlayerInfoBuffer.Level != -1)
         {
             // Lists the item IDs of the equipped front and rear weapons, one per line under a

@@ -40,6 +40,23 @@ public class BombComboTests
     }
 
     [Fact]
+    public void ABombWithNoBoomDelayGoesOffCleanlyAndItsFinishAnimationReleasesItOnce()
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull());
+        var boom = Resources.Load<GameObject>("Prefabs/Bombs/Bomb").GetComponent<BoomScript>();
+        boom.BoomDelayFrames = 0;
+        boom.FinishAnimation = "Finish";
+        boom.Animator.Library = new tk2dSpriteAnimation { clips = new[] { new tk2dSpriteAnimationClip { name = "Finish", frames = new tk2dSpriteAnimationFrame[30] } } };
+        Game.Press(KeyCode.B);
+        Assert.Empty(EngineHost.Errors);
+        // Ten boom frames, then the one-second finish animation; the bomb goes back to the pool when it ends.
+        EngineHost.RunFor(0.5f);
+        Assert.Single(ActiveBomb("Bomb").GetComponent<tk2dSpriteAnimator>().AnimationCompleted.GetInvocationList());
+        EngineHost.RunFor(1);
+        Assert.Null(ActiveBomb("Bomb"));
+    }
+
+    [Fact]
     public void EachPaidBombKillsTheEnemiesAndReachesTheServerTheLastOneTooThenTheShopOpens()
     {
         var player = GameplayScene.Load(GameplayScene.Hull());
@@ -48,6 +65,9 @@ public class BombComboTests
         for (int left = 2; left >= 0; left--)
         {
             var enemy = GameplayScene.Place(GameplayScene.Enemy("Target", 1000), new Vector3(0, 6));
+            // The last one flies in a formation: a parent that is no boss.
+            if (left == 0)
+                enemy.transform.parent = new GameObject("Formation").transform;
             Game.Press(KeyCode.N);
             Assert.NotNull(ActiveBomb("PaidBomb"));
             Assert.True(Game.RunUntil(() => player.PaidBombAllowUse));
@@ -93,6 +113,18 @@ public class BombComboTests
         Assert.Equal(510, player.Score);
         EngineHost.RunFor(3.6f);
         Assert.Equal("x0", combo.GetComponent<tk2dTextMesh>().text);
+    }
+
+    [Fact]
+    public void AGoneComboNoLongerTakesTheMusicsBossBanner()
+    {
+        GameplayScene.Load(GameplayScene.Hull(), 1, null, () => PlayerInfoBuffer.LevelData.Enemies = LevelEndTests.Boss(0.5f));
+        int banner = -1;
+        Object.FindObjectOfType<MusicPlayer>().ComboTextAction += type => banner = type;
+        Object.Destroy(Object.FindObjectOfType<Combo>().gameObject);
+        EngineHost.RunFor(1);
+        Assert.Equal(3, banner);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Theory]

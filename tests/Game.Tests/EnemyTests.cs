@@ -61,6 +61,18 @@ public class EnemyTests
         Assert.Equal(3, Alive().Length);
     }
 
+    [Fact]
+    public void AnEnemyWithoutSplinesStaysWhereItSpawnedAndHoldsNoLaterSpawnBack()
+    {
+        GameplayScene.Load(setup: () => PlayerInfoBuffer.LevelData.Enemies =
+            "[{'Prefab': 'AttackBoat', 'SpawnTime': 0.5, 'Splines': []}, {'Prefab': 'Piranha', 'SpawnTime': 0.5}," +
+            " {'Prefab': 'PirateScoundrel', 'SpawnTime': 1, 'Splines': [{'Spline': 'Spline1', 'Repeat': false, 'MovementParabolaCoeffs': [0, 0, 1]}]}]");
+        RunUntilLevelTime(1.1f);
+        Assert.Equal(new[] { "AttackBoat", "Piranha", "PirateScoundrel" }, Alive().Select(e => e.name).OrderBy(n => n));
+        Assert.Equal(new Vector3(0, 70), Alive().Single(e => e.name == "AttackBoat").transform.position);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     // The ship at (0, 0) under an enemy at (0, 5) that fires down, or one that rams it.
     [Theory]
     [InlineData("YellowShot")]

@@ -86,6 +86,15 @@ public class LevelEndTests
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 
+    [Fact]
+    public void TheTutorialsResultWindowLetsThePlayerGoOnAtOnce()
+    {
+        GameplayScene.Load(GameplayScene.Hull(), -1);
+        Shop.ShowLoseWindow();
+        Assert.True(WinFailWindow.FailScreen.ContinueButtonUiItem.enabled);
+        Assert.Equal(Color.white, WinFailWindow.FailScreen.ContinueButtonSprite.color);
+    }
+
     // A win pays min(max - today, limit) where the lower of Paywall and ProgressLocation picks the tier
     // (<3: 10 of 50 a day, <7: 15/75, <10: 25/125, else 40/200), and only on the furthest level or the one
     // before it.

@@ -118,6 +118,22 @@ public class ShipTests
         Assert.Equal(fire && !alarm, player.ArmorSource.gameObject.activeSelf);
     }
 
+    [Fact]
+    public void ARepairWithExtraHealthHealsUpToTwiceTheHull()
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull(), 1, null, () => Menu.Local("\"ExtraHealth\":true"));
+        Assert.Equal(600, player.Health);
+        player.TakeDamage(20);
+        var pickup = EngineHost.Prefab("Repair", g =>
+        {
+            GameplayScene.Body(g, 0.3f, true, GameplayScene.PickupLayer);
+            g.AddComponent<HealControl>().Heal = 1;
+        });
+        ObjectsCache.SharedObjectsCache.GetGameObject(pickup, player.transform.position);
+        EngineHost.RunFor(0.1f);
+        Assert.Equal(600, player.Health);
+    }
+
     // Coins fall at the ship from 4 up (or from 3 to its right, where only the magnet brings them) and count
     // their worth 5 times 1 below level 3, 3 below 7, 6 below 10, else 24.
     [Theory]
@@ -126,6 +142,7 @@ public class ShipTests
     [InlineData(12, 0, false, 120)]
     [InlineData(1, 3, false, 0)]
     [InlineData(8, 3, true, 30)]
+    [InlineData(-1, 0, true, 5)]
     public void CoinsCountWithTheLevelAndTheMagnetBringsThem(int level, float x, bool magnet, int coins)
     {
         var player = GameplayScene.Load(GameplayScene.Hull(), level);

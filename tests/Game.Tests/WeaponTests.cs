@@ -21,6 +21,21 @@ public class WeaponTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    [Fact]
+    public void WithoutAMiddleAnchorTheAssaultLaserBatterysRightShotLeavesTheRightSide()
+    {
+        var player = GameplayScene.Load(GameplayScene.Hull(GameplayScene.Weapon("AssaultLaserBattery")));
+        Object.Destroy(player.MiddleAnchor.gameObject);
+        EngineHost.Frame();
+        var shots = ObjectsCache.SharedObjectsCache.Objects.Where(o => o.Key == "BlueShot").Select(o => o.Value.GameObject);
+        foreach (var shot in shots.ToList())
+            ObjectsCache.SharedObjectsCache.DisableObject(shot);
+        EngineHost.RunFor(0.5f);
+        // The centre shot one unit left of the weapon, the side shots 0.7 to either side.
+        var xs = shots.Where(s => s.activeSelf).Select(s => s.transform.position.x);
+        Assert.Equal(new[] { -1f, -0.7f, 0.7f }, xs.Select(x => (float)System.Math.Round(x, 3)).Distinct().OrderBy(x => x));
+    }
+
     // Effective damage is each type times its resist; the effective share of the raw total picks the hit
     // flash: above a half red, above a quarter orange, else yellow.
     [Theory]
