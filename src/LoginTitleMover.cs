@@ -15,11 +15,11 @@ public class LoginTitleMover : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (_position >= 1) {
+		if (_t >= 1) {
 				_cycle = false;
 		}
 
-		if (_position <= 0) {
+		if (_t <= 0) {
 				_cycle = true;
 		}
 
@@ -29,8 +29,8 @@ public class LoginTitleMover : MonoBehaviour {
 				_t -= Time.deltaTime;
 		}
 
-		// Position is t − t²: 0 at t=0, a peak of 0.25 at t=0.5, and 0 again at t=1.
-		_position = (-1f)*_t*_t+_t;
+		// Position is 2t − t²: 0 at t=0, easing into 1 at t=1, where _t turns back.
+		_position = (-1f)*_t*_t+2*_t;
 		TitlePic.transform.position = Vector3.Lerp (LeftAnchor.transform.position, RightAnchor.transform.position, _position);
 	}
 }

@@ -66,6 +66,7 @@ public class TranslationManager : MonoBehaviour
             // Matches any attribute whose value equals the language name, not a specific attribute
             // name.
             var returningNodes = (from XmlNode item in translationGroupCollection[0].ChildNodes
+                                  where item.Attributes != null
                                   from XmlAttribute itemAttribute in item.Attributes
                                   where itemAttribute.Value == this._language.ToString()
                                   select item).ToArray();
@@ -73,6 +74,7 @@ public class TranslationManager : MonoBehaviour
             {
                  // English is the fallback when the system language has no entry in this group.
                  returningNodes = (from XmlNode item in translationGroupCollection[0].ChildNodes
+                                   where item.Attributes != null
                                    from XmlAttribute itemAttribute in item.Attributes
                                    where itemAttribute.Value == "English"
                                    select item).ToArray();
@@ -92,7 +94,7 @@ public class TranslationManager : MonoBehaviour
     /// </summary>
     public void Initialize()
     {
-        this._language = Application.systemLanguage;
+        this._language = this.DebugTranslation ? this.DebugLanguage : Application.systemLanguage;
         this._translationXml = new XmlDocument();
         if (this.XmlFile == null)
         {

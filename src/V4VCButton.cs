@@ -11,6 +11,7 @@ public class V4VCButton : MonoBehaviour
     public tk2dSprite _Sprite;
     public static bool MotivatedSubscribed = false;
     private bool _active = false;
+    private bool _subscribed = false;
 
     /// <summary>
     /// The static flag allows only one subscription across all instances, so the reward is granted
@@ -23,18 +24,18 @@ public class V4VCButton : MonoBehaviour
         {
             Debug.Log("Subscribed!");
             AdManager.OnMotivatedAdFinished += OnMotivatedVideoFinishsed;
-            MotivatedSubscribed = true;
+            MotivatedSubscribed = _subscribed = true;
         }
     }
 
     /// <summary>
-    /// Any destroyed button removes the shared handler and clears the flag, so no instance handles
-    /// finished videos until another button wakes.
+    /// The button that subscribed removes its handler and clears the flag when destroyed, so no
+    /// instance handles finished videos until another button wakes.
     /// </summary>
     private void OnDestroy()
     {
         Logger.Instance.Log("Motivated Event Unsubscribe");
-        if (MotivatedSubscribed)
+        if (_subscribed)
         {
             AdManager.OnMotivatedAdFinished -= OnMotivatedVideoFinishsed;
             MotivatedSubscribed = false;
@@ -73,10 +74,14 @@ public class V4VCButton : MonoBehaviour
     }
 
     /// <summary>
-    /// The thank-you and the reward request run whatever the success and amount values are.
+    /// The thank-you and the reward request run only for a completed video, whatever the amount.
     /// </summary>
     private void OnMotivatedVideoFinishsed(bool success, int amount)
     {
+        if (!success)
+        {
+            return;
+        }
         MessageBox.ShowTranslatedWindow("V4VC_ThankYou", "MessageBox_CloseButton", null);
         AddV4VC();
     }

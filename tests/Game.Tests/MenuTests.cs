@@ -209,9 +209,15 @@ public class MenuTests
         var scroller = Menu.LogIn();
         Game.Make<AdManager>();
         var button = Game.Make<V4VCButton>();
+        Object.Destroy(Game.Make<V4VCButton>().gameObject);
+        EngineHost.Frame();
+        Game.Make<V4VCButton>();
         EngineHost.Frame();
         V4VCButton.CheckIfAvailable();
 
+        // A video not completed grants nothing; a completed one is granted once, though a button came and went.
+        ((System.Action<bool, string, int>)typeof(AdColony).GetField("OnV4VCResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))(false, "zone", 0);
+        Assert.Empty(Menu.Boxes());
         button.V4VCButtonUiItem.SimulateClick();
         Assert.True(Game.RunUntil(() => scroller.Player.StarMatter == 55));
         Menu.AssertBox("V4VC_ThankYou");

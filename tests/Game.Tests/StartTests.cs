@@ -42,6 +42,18 @@ public class StartTests
     }
 
     [Fact]
+    public void TheLoginTitleSwingsBetweenItsAnchors()
+    {
+        Game.Reset();
+        var mover = Game.Make<LoginTitleMover>();
+        mover.RightAnchor.transform.position = new Vector3(10, 0, 0);
+        EngineHost.RunFor(1f);
+        Assert.True(mover.TitlePic.transform.position.x > 9.9f);
+        EngineHost.RunFor(0.5f);
+        Assert.True(mover.TitlePic.transform.position.x > 7f);
+    }
+
+    [Fact]
     public void ALifeComesBackAfterTheWaitUpToFive()
     {
         Game.LogIn();
@@ -69,7 +81,7 @@ public class StartTests
         {
             var manager = new GameObject("Translations").AddComponent<TranslationManager>();
             manager.XmlFile = new TextAsset("<translations><translationGroup param=\"Play\"><text lang=\"English\">Play</text>"
-                + "<text lang=\"Russian\">Играть</text></translationGroup><translationGroup param=\"Close\">"
+                + "<text lang=\"Russian\">Играть</text></translationGroup><translationGroup param=\"Close\"><!-- no Russian yet -->"
                 + "<text lang=\"English\">Close</text></translationGroup></translations>");
             manager.Initialize();
 
