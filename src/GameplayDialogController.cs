@@ -90,6 +90,7 @@ public class GameplayDialogController : MonoBehaviour {
 				{
 					yield return null;
 				}
+				_next = false;
 
 				bool skip = false;
 				while (!_next)

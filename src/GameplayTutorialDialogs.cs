@@ -310,6 +310,7 @@ public class GameplayTutorialDialogs : MonoBehaviour
                 {
                     yield return null;
                 }
+                _next = false;
                 while (!_next)
                 {
                     yield return null;

@@ -66,7 +66,7 @@ public class MessageBox : MonoBehaviour {
         GameObject createdDialogBox = (GameObject)Instantiate(
             Resources.Load("Prefabs/MessageBox"),
             new Vector3(position.x, position.y) + new Vector3(-4.31519f, -2.630337f, -(29f + Count * 0.1f)),
-            new Quaternion(0, 0, 0, 0)
+            Quaternion.identity
         );
 
         MessageBox dialogbox = createdDialogBox.GetComponent<MessageBox>();

@@ -146,8 +146,8 @@ public class PlayButtonView : View<MainMenuViewModel>
     IEnumerator Launchlevel()
     {
         LivesAnimator.Play("Life disappear");
-        // The state info is read right after Play, so the wait uses the length of whatever state
-        // layer 0 reports at that moment.
+        // The animator enters the new state on its next update, so its length is read a frame later.
+        yield return null;
         yield return new WaitForSeconds(LivesAnimator.GetCurrentAnimatorStateInfo(0).length);
         if (tutorial.Active)
         {
