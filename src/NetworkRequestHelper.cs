@@ -67,11 +67,12 @@ public class NetworkRequestHelper : MonoBehaviour
             if (Time.time - startTime > timeout)
             {
                 www.Dispose();
-                onError(new ErrorNetworkModel() 
-                { 
-                    Success = false, 
-                    Error = "ConnectionTimeout" 
-                });
+                if (onError != null)
+                    onError(new ErrorNetworkModel() 
+                    { 
+                        Success = false, 
+                        Error = "ConnectionTimeout" 
+                    });
                 yield break;
             }
             yield return null;
@@ -80,6 +81,7 @@ public class NetworkRequestHelper : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
+            www.Dispose();
             if (onError != null) 
                 onError(new ErrorNetworkModel()
                 {
@@ -90,17 +92,24 @@ public class NetworkRequestHelper : MonoBehaviour
         }
 
         string result = www.text.Replace('\uFEFF'.ToString(CultureInfo.InvariantCulture), string.Empty);
+        www.Dispose();
+        ErrorNetworkModel err = null;
         try
         {
-            var err = JsonMapper.ToObject<ErrorNetworkModel>(new JsonReader(result) { SkipNonMembers = false });
-            Logger.Instance.Log("Post request error: " + err.Error);
-            onError(err);
+            err = JsonMapper.ToObject<ErrorNetworkModel>(new JsonReader(result) { SkipNonMembers = false });
         }
         catch
         {
-            if (onComplete != null)
-                onComplete(result);
+            // Not the error model's shape: a reply for onComplete.
         }
+        if (err != null && !err.Success)
+        {
+            Logger.Instance.Log("Post request error: " + err.Error);
+            if (onError != null)
+                onError(err);
+        }
+        else if (onComplete != null)
+            onComplete(result);
     }
 
     private static IEnumerator WaitForComplete(WWW www, float timeout, Action<string> onComplete, Action<ChooseSaveErrorNetworkModel> onError)
@@ -111,11 +120,12 @@ public class NetworkRequestHelper : MonoBehaviour
             if (Time.time - startTime > timeout)
             {
                 www.Dispose();
-                onError(new ChooseSaveErrorNetworkModel()
-                {
-                    Success = false,
-                    Error = "ConnectionTimeout"
-                });
+                if (onError != null)
+                    onError(new ChooseSaveErrorNetworkModel()
+                    {
+                        Success = false,
+                        Error = "ConnectionTimeout"
+                    });
                 yield break;
             }
             yield return null;
@@ -123,6 +133,7 @@ public class NetworkRequestHelper : MonoBehaviour
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            www.Dispose();
             if (onError != null)
                 onError(new ChooseSaveErrorNetworkModel()
                 {
@@ -133,6 +144,7 @@ public class NetworkRequestHelper : MonoBehaviour
         }
 
         string result = www.text.Replace('\uFEFF'.ToString(CultureInfo.InvariantCulture), string.Empty);
+        www.Dispose();
         var jsonobj = JsonMapper.ToObject(result);
         if ((bool)jsonobj["Success"])
         {
@@ -144,7 +156,7 @@ public class NetworkRequestHelper : MonoBehaviour
             {
                 Success = false,
                 Error = jsonobj["Error"].ToString(),
-                Model = jsonobj["Model"] != null ? jsonobj["Model"].ToJson() : string.Empty
+                Model = jsonobj.ContainsKey("Model") && jsonobj["Model"] != null ? jsonobj["Model"].ToJson() : string.Empty
             });
         }
     }

@@ -56,8 +56,8 @@ public static class UserController {
             NetworkModel.Update(answer);
 
             // The server's id overwrites the stored one, so a local login with no saved id is tied
-            // to whatever account the server returns.
-            if (LocalModel.SocialId != NetworkModel.SocialId)
+            // to whatever account the server returns; a failed or unreadable reply keeps the stored id.
+            if (NetworkModel.Success && LocalModel.SocialId != NetworkModel.SocialId)
             {
                 LocalModel.SocialId = NetworkModel.SocialId;
                 LocalModel.WriteChanges();
@@ -352,7 +352,12 @@ public static class UserController {
         NetworkRequestHelper.Get(url, answer =>
         {
             var model = new UserNetworkModel();
-            model.Update(answer);
+            if (!model.Update(answer))
+            {
+                if (onError != null)
+                    onError(model.Error);
+                return;
+            }
             LocalModel.SocialId = model.SocialId;
             LocalModel.WriteChanges();
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Base.Network;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,29 @@ public class AccountTests
     static string Server(string path)
     {
         return Environment.GetEnvironmentVariable("GAME_SERVER_URL") + path;
+    }
+
+    // A server that answers every request with the same reply, one the server stand-in never gives.
+    static System.Net.HttpListener Replying(string reply)
+    {
+        var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        port.Start();
+        int number = ((System.Net.IPEndPoint)port.LocalEndpoint).Port;
+        port.Stop();
+        var listener = new System.Net.HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + number + "/");
+        listener.Start();
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                var context = await listener.GetContextAsync();
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(reply);
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        });
+        return listener;
     }
 
     [Fact]
@@ -76,10 +100,14 @@ public class AccountTests
     [InlineData("Api/User/AssociatePlatformId?api=2&socialId=nobody", true, "UserNotFound")]
     [InlineData("Files/NoSuchFile.json", false, "ConnectionFailed")]
     [InlineData("Files/NoSuchFile.json", true, "ConnectionFailed")]
+    [InlineData("Api/User/BuyItem?api=2&socialId=nobody", true, "UserNotFound")]
+    [InlineData("{\"Success\":true}", false, "complete")]
     public void RepliesAreToldApart(string path, bool chooseSave, string expected)
     {
         Game.Reset();
-        string url = Server(path);
+        // A path of the server stand-in, or a reply (in braces) of a server of the test's own.
+        var own = path.StartsWith("{") ? Replying(path) : null;
+        string url = own != null ? own.Prefixes.First() : Server(path);
         string result = null;
         if (chooseSave)
             NetworkRequestHelper.Get(url, s => result = "complete", (ChooseSaveErrorNetworkModel e) => result = e.Error);
@@ -87,6 +115,38 @@ public class AccountTests
             NetworkRequestHelper.Get(url, s => result = "complete", (ErrorNetworkModel e) => result = e.Error);
         Assert.True(Game.RunUntil(() => result != null));
         Assert.Equal(expected, result);
+        if (own != null)
+            own.Stop();
+    }
+
+    [Fact]
+    public void AnUnreadableReplyKeepsTheSavedAccount()
+    {
+        Game.LogIn();
+        Facebook.Unity.FB.LogInWithReadPermissions(null, null);
+        string saved = UserController.LocalModel.SocialId;
+        var baseUri = typeof(UserController).Assembly.GetType("Assets.Scripts.Base.Network.PathGenerator").GetField("BaseUri");
+        string server = (string)baseUri.GetValue(null);
+        var own = Replying("<html>Service busy</html>");
+        baseUri.SetValue(null, own.Prefixes.First());
+        bool chosen = false, failed = false;
+        bool? loggedIn = null;
+        try
+        {
+            UserController.ChooseSave(UserController.LoginPlatform.Facebook, true, () => chosen = true, e => failed = true);
+            Assert.True(Game.RunUntil(() => chosen || failed));
+            UserController.InitUser(saved, "0", ok => loggedIn = ok);
+            Assert.True(Game.RunUntil(() => loggedIn != null));
+        }
+        finally
+        {
+            baseUri.SetValue(null, server);
+            own.Stop();
+        }
+        Assert.False(chosen);
+        Assert.False(loggedIn);
+        Assert.Equal(saved, UserController.LocalModel.SocialId);
+        Assert.Contains(saved, System.IO.File.ReadAllText(Application.persistentDataPath + "/save/localmodel.txt"));
     }
 
     [Fact]

@@ -22,7 +22,8 @@ namespace Assets.Scripts.Base.Network
         {
             var path = new StringBuilder(baseUri);
             path.Append(additionalUri);
-            parameters.Add("api", 2.ToString("D"));
+            parameters = new Dictionary<string, string>(parameters);
+            parameters["api"] = 2.ToString("D");
             for (var i = 0; i < parameters.Count; i++)
             {
                 if (i == 0)
