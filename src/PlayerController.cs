@@ -134,13 +134,21 @@ public class PlayerController : Controller
     {
         this._player.Scroller.MainMenu.PleaseWaitMessageWindow = PleaseWaitMessageState.Shown;
 
+        // The slot's list and the weapon it held, put back if the server refuses the loadout.
+        List<WeaponViewModel> slots = null;
+        int slot = scroller.MainMenu.SlotSelectedAtShop.Number - 1;
+        WeaponViewModel previous = null;
         switch (scroller.MainMenu.WeaponSelectedAtShop.Type)
         {
             case WeaponType.Front:
                 // Slot numbers start at 1; slot 1 maps to index 0.
+                slots = scroller.MainMenu.FrontWeaponsSelectedAtShop;
+                previous = slots[slot];
                 scroller.MainMenu.FrontWeaponsSelectedAtShop[scroller.MainMenu.SlotSelectedAtShop.Number - 1] = scroller.MainMenu.WeaponSelectedAtShop;
                 break;
             case WeaponType.Rear:
+                slots = scroller.MainMenu.RearWeaponsSelectedAtShop;
+                previous = slots[slot];
                 scroller.MainMenu.RearWeaponsSelectedAtShop[scroller.MainMenu.SlotSelectedAtShop.Number - 1] = scroller.MainMenu.WeaponSelectedAtShop;
                 break;
         }
@@ -236,8 +244,10 @@ public class PlayerController : Controller
                     MessageBox.ShowTranslatedWindow("Error_UnexpectedError", "MessageBox_ExitButton", Application.Quit);
                     break;
             }
-            // Rolls the shop selection back to the hull's stored lists; because the lists are
-            // shared, an edit made to them above is not undone.
+            // Rolls the shop selection back to the hull's stored lists; they are shared with the
+            // shop, so the slot edited above first gets back the weapon it held.
+            if (slots != null)
+                slots[slot] = previous;
             scroller.MainMenu.FrontWeaponsSelectedAtShop = _player.EquippedHull.EquippedFrontWeapons;
             scroller.MainMenu.RearWeaponsSelectedAtShop = _player.EquippedHull.EquippedRearWeapons;
             UserController.UpdateLocalModel(_player);

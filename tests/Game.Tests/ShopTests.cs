@@ -78,6 +78,13 @@ public class ShopTests
         Assert.Equal("Plasmagun", menu.WeaponSelectedAtShop.Name);
         Assert.Equal("300", payCredits.CreditPriceText.text);
 
+        // Not owned yet: the server refuses it and the slot keeps its weapon, here and in the save.
+        Menu.Click(equip);
+        Assert.True(Game.RunUntil(() => menu.PleaseWaitMessageWindow == PleaseWaitMessageState.Hidden));
+        Menu.AssertBox("Error_UnexpectedError");
+        Assert.Equal(new[] { 201, 201 }, player.EquippedHull.EquippedFrontWeapons.Select(w => w.ItemId));
+        Assert.Equal(new[] { 201, 201 }, UserController.LocalModel.EquippedWeaponsOnHulls.Single().Value.FrontWeapons);
+
         Menu.Click(buy);
         Assert.Equal(PurchaseConfirmWindow.WeaponPurchase, menu.PurchaseWindow);
         Menu.Click(payCredits);
