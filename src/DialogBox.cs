@@ -57,7 +57,7 @@ public sealed class DialogBox : MessageBox
             Time.timeScale = 0f;
         }
         // Each further box sits 0.1 closer on z so it draws above those already open.
-        var go = (GameObject)Instantiate(Resources.Load(@"Prefabs/DialogBox"), new Vector3(position.x, position.y) + new Vector3(-4.315190f, -2.630337f, -29f - (Count * 0.1f)), new Quaternion(0, 0, 0, 0));
+        var go = (GameObject)Instantiate(Resources.Load(@"Prefabs/DialogBox"), new Vector3(position.x, position.y) + new Vector3(-4.315190f, -2.630337f, -29f - (Count * 0.1f)), Quaternion.identity);
         var dialog = go.GetComponent<DialogBox>();
         SetLabels(ref dialog, message, okButton, cancelButton);
         if (onOkButtonPressed != null)

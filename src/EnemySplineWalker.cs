@@ -94,6 +94,8 @@ public class EnemySplineWalker : MonoBehaviour {
 	}
 	
 	public void ZeroSplines() {
+		if (_splines.Count == 0)
+			return;
 		_splines[_splineNum].MovementParabolaCoeffs[0] = 0.0f;
 		_splines[_splineNum].MovementParabolaCoeffs[1] = 0.0f;
 		_splines[_splineNum].MovementParabolaCoeffs[2] = 0.0f;

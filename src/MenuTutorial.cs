@@ -336,7 +336,7 @@ public class MenuTutorial : View<MainMenuViewModel>
             { 
                 OnShow = () =>
                 {
-                    MessageWindow.ShowMessage("Dad portrait", TranslationManager.Instance.GetTranslation("MenuTut_03_4"), SecondPosition);
+                    MessageWindow.ShowMessage("Dad portrait", TranslationManager.Instance.GetTranslation("MenuTut_03_8"), SecondPosition);
                     EquipWeapon.position = new Vector3(EquipWeapon.position.x, EquipWeapon.position.y, DepthPosition);
                     EquipWeaponAnimator.SetBool("Tutorial", true);
                 }, 

@@ -69,7 +69,12 @@ public class EnemyTests
             " {'Prefab': 'PirateScoundrel', 'SpawnTime': 1, 'Splines': [{'Spline': 'Spline1', 'Repeat': false, 'MovementParabolaCoeffs': [0, 0, 1]}]}]");
         RunUntilLevelTime(1.1f);
         Assert.Equal(new[] { "AttackBoat", "Piranha", "PirateScoundrel" }, Alive().Select(e => e.name).OrderBy(n => n));
-        Assert.Equal(new Vector3(0, 70), Alive().Single(e => e.name == "AttackBoat").transform.position);
+        var boat = Alive().Single(e => e.name == "AttackBoat");
+        Assert.Equal(new Vector3(0, 70), boat.transform.position);
+        // Killed there, it goes back to the pool.
+        Assert.True(boat.TakeDamage(new BulletDamage { Kinetic = 10000 }));
+        EngineHost.RunFor(5);
+        Assert.False(boat.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 
