@@ -15,12 +15,8 @@ public class AccountTests
     // A server that answers every request with the same reply, one the server stand-in never gives.
     static System.Net.HttpListener Replying(string reply)
     {
-        var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        port.Start();
-        int number = ((System.Net.IPEndPoint)port.LocalEndpoint).Port;
-        port.Stop();
         var listener = new System.Net.HttpListener();
-        listener.Prefixes.Add("http://127.0.0.1:" + number + "/");
+        listener.Prefixes.Add(Game.FreeUrl() + "/");
         listener.Start();
         System.Threading.Tasks.Task.Run(async () =>
         {

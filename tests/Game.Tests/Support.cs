@@ -20,15 +20,22 @@ public static class Game
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
         if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
         {
-            var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            port.Start();
-            string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
+            string url = FreeUrl();
             GameServer.ServerHost.Start(url);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", url + "/");
         }
         Resources.Register("Prefabs/MessageBox", EngineHost.Prefab("MessageBox", g => Fill(g.AddComponent<MessageBox>())));
         Resources.Register("Prefabs/DialogBox", EngineHost.Prefab("DialogBox", g => Fill(g.AddComponent<DialogBox>())));
+    }
+
+    // An address on this machine with a port nothing listens on.
+    public static string FreeUrl()
+    {
+        var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        port.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)port.LocalEndpoint).Port;
+        port.Stop();
+        return url;
     }
 
     /// <summary>A clean engine whose scene names lead to the login scene and two empty scenes.</summary>
