@@ -23,7 +23,7 @@ namespace Assets.Scripts.Base.Network
             var path = new StringBuilder(baseUri);
             path.Append(additionalUri);
             parameters = new Dictionary<string, string>(parameters);
-            parameters["api"] = 2.ToString("D");
+            parameters["api"] = PlayerInfoBuffer.Api.ToString("D");
             for (var i = 0; i < parameters.Count; i++)
             {
                 if (i == 0)
