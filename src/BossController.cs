@@ -31,9 +31,9 @@ public class BossController : MonoBehaviour
         // JSON is reparsed on every enable, so re-enabling resets the phase paths; _phase itself
         // is not reset here.
         _jsonPhaseModels = LitJson.JsonMapper.ToObject<List<JsonPhaseModel>>(PhasesSplines.text);
-        foreach (var splineses in _jsonPhaseModels.Select(jsonPhaseModel => jsonPhaseModel.JsonSplines.Select(jsonSpline => jsonSpline.ToEnemySpline()).ToList()))
+        foreach (var splines in _jsonPhaseModels.Select(jsonPhaseModel => jsonPhaseModel.JsonSplines.Select(jsonSpline => jsonSpline.ToEnemySpline()).ToList()))
         {
-            _phaseModels.Add(new PhaseModel() { SplinesList = splineses });
+            _phaseModels.Add(new PhaseModel() { SplinesList = splines });
         }
         foreach (var GO in PhaseObjects)
         {
@@ -76,13 +76,12 @@ public class BossController : MonoBehaviour
             // this phase's path is put in front, so the new phase flies in rather than jumping.
             CurvySpline curvySpline = CurvySpline.Create();
             curvySpline.Add(new Vector3[] { PhaseObjects[_phase - 1].transform.position, _phaseModels[_phase].SplinesList[0].Spline.ControlPoints[0].Position });
-            var spline = new List<EnemySpline>
+            var splines = new List<EnemySpline>
             {
                 new EnemySpline {Spline = curvySpline, MovementParabolaCoeffs = new[] {0f, 0f, 3f}, Repeat = false}
             };
-            var list = spline;
-            list.AddRange(_phaseModels[_phase].SplinesList);
-            _phaseModels[_phase].SplinesList = list;
+            splines.AddRange(_phaseModels[_phase].SplinesList);
+            _phaseModels[_phase].SplinesList = splines;
             var enemySplineWalker = PhaseObjects[_phase].GetComponent<EnemySplineWalker>();
             if (enemySplineWalker != null)
             {
