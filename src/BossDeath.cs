@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using System;
 using System.Collections.Generic;
 using Assets.Scripts.Base.Network;
-using UnityEngine;
 using Random = UnityEngine.Random;
 
 public abstract class BossDeath : MonoBehaviour
