@@ -129,7 +129,7 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 	
 	private void Die() {
 		_playerControl.ComboPlus();
-		BossDeath _bossdeath = GetComponent<BossDeath>();
+		BossDeath bossDeath = GetComponent<BossDeath>();
 		var playerControl = FindObjectOfType<PlayerControl>();
 		var pLevel = PlayerInfoBuffer.Level;
 		int coef = 1;
@@ -189,10 +189,10 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 
 		// A boss part ends only its phase and skips the death animation and the level end.
 		if (_cachedTransform.parent != null) {
-			BossController _bossController = _cachedTransform.parent.GetComponent<BossController>();
-			if (_bossController != null)
+			BossController bossController = _cachedTransform.parent.GetComponent<BossController>();
+			if (bossController != null)
 			{
-				_bossController.FinishPhase();
+				bossController.FinishPhase();
 				if (SecondExplosionObject != null)
 				{
 					ObjectsCache.SharedObjectsCache.GetGameObject(SecondExplosionObject, _cachedTransform.position);
@@ -202,9 +202,9 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 		} 
 
 		if (IsBoss) {
-			if (_bossdeath != null)
+			if (bossDeath != null)
 			{
-				_bossdeath.DeathAnimationStarted(gameObject);
+				bossDeath.DeathAnimationStarted(gameObject);
 			}			
 		}
 		// The callback does something only for bosses; ordinary enemies are just disabled when the
@@ -214,9 +214,9 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 			{
 				return;
 			}
-			if (_bossdeath != null)
+			if (bossDeath != null)
 			{
-				_bossdeath.DeathAnimationFinished();
+				bossDeath.DeathAnimationFinished();
 			}
 			else if (PlayerInfoBuffer.Level == -1)
 			{

@@ -59,10 +59,10 @@ public class EnemySplineWalker : MonoBehaviour {
 						}
 						if (_mTransform.parent != null)
 						{
-							BossController _bossController = _mTransform.parent.GetComponent<BossController>();
-							if (_bossController != null)
+							BossController bossController = _mTransform.parent.GetComponent<BossController>();
+							if (bossController != null)
 							{
-								_bossController.FinishPhase();
+								bossController.FinishPhase();
 							}
 						}
 						ObjectsCache.SharedObjectsCache.DisableObject(gameObject);
