@@ -415,7 +415,7 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 	/// <summary>
 	/// Only one blink runs at a time; hits that land during a blink change nothing about it.
 	/// </summary>
-	private IEnumerator Blink(float damage) {
+	private IEnumerator Blink(float ratio) {
 		if ((!HitMaterialRed) || (!HitMaterialOrange) || (!HitMaterialYellow))
 		{
 			yield break;
@@ -427,7 +427,7 @@ public class EnemyControl : MonoBehaviour, IEnemy {
 		_blinking = true;
 
 		// A ratio above 0.5 shows red, above 0.25 orange, and anything lower yellow.
-		GetComponent<Renderer>().material = damage > 0.5f ? HitMaterialRed : (damage > 0.25f ? HitMaterialOrange : HitMaterialYellow);
+		GetComponent<Renderer>().material = ratio > 0.5f ? HitMaterialRed : (ratio > 0.25f ? HitMaterialOrange : HitMaterialYellow);
 		yield return new WaitForSeconds(0.1f);
 		GetComponent<Renderer>().material = _startMaterial;
 		yield return new WaitForSeconds(0.01f);
