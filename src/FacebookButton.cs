@@ -86,12 +86,12 @@ public class FacebookButton : MonoBehaviour
                     break;
             }
         }, 
-        s1 => 
+        anotherSave => 
         {
             // On success the returned data is parsed into a separate model so the player can
             // choose which save to keep.
             var model = new UserNetworkModel();
-            model.Update(s1);
+            model.Update(anotherSave);
             SelectSaveWindow.Instance.Show(model, UserController.LoginPlatform.Facebook);
         }
         );
