@@ -44,9 +44,9 @@ public class BasePlayerBulletMLWeaponControl : BaseWeaponControl
 
 		// Damage is written onto the bank prefabs themselves, so every bullet later spawned from
 		// those prefabs inherits it.
-		IEnumerable<BulletBankEntry> names = bulletBank.bullets.Where(b => Names.Contains(b.name));
+		IEnumerable<BulletBankEntry> bullets = bulletBank.bullets.Where(b => Names.Contains(b.name));
 
-		foreach (BulletBankEntry bullet in names)
+		foreach (BulletBankEntry bullet in bullets)
 		{
 			IBasePlayerBulletController controller =
 				bullet.prefab.GetComponent(typeof (IBasePlayerBulletController)) as IBasePlayerBulletController;
