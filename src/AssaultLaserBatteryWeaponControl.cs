@@ -36,32 +36,32 @@ public class AssaultLaserBatteryWeaponControl : BaseWeaponControl
 			                                                                     new Vector3(
 			                                                                           -1, 0));
 		// Side offset is 70% of half the anchor span: anchors at -2 and 2 give 1.4 units.
-		float weaponWithRel = (RightAnchor.position.x - LeftAnchor.position.x)/2*0.7f;
+		float sideOffset = (RightAnchor.position.x - LeftAnchor.position.x)/2*0.7f;
 		
 		// Left shot: middle anchor shifted left by the side offset and raised 0.3.
 		GameObject bullet2 = ObjectsCache.SharedObjectsCache.GetGameObject(ProjectilePrefab,
 			                                                                   (MiddleAnchor != null)
 			                                                                   ? MiddleAnchor.position -
 			                                                                     new Vector3(
-			                                                                           weaponWithRel,
+			                                                                           sideOffset,
 			                                                                           0) +
 			                                                                     new Vector3(0,
 			                                                                           0.3f)
 			                                                                   : _weaponTransform.position
-			                                                                   - new Vector3(weaponWithRel, 0));
+			                                                                   - new Vector3(sideOffset, 0));
 		
 		// Right shot mirrors the left one.
 		GameObject bullet3 = ObjectsCache.SharedObjectsCache.GetGameObject(ProjectilePrefab,
 			                                                                   (MiddleAnchor != null)
 			                                                                   ? MiddleAnchor.position +
 			                                                                     new Vector3(
-			                                                                           weaponWithRel,
+			                                                                           sideOffset,
 			                                                                           0) +
 			                                                                     new Vector3(0,
 			                                                                           0.3f)
 			                                                                   :
 			                                                                   _weaponTransform.position
-			                                                                   + new Vector3(weaponWithRel, 0));
+			                                                                   + new Vector3(sideOffset, 0));
 
 		IBasePlayerBulletController controller1 =
 			bullet1.GetComponent(typeof (IBasePlayerBulletController)) as IBasePlayerBulletController;
