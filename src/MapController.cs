@@ -30,8 +30,7 @@ public class MapController : MonoBehaviour {
         // Value runs from 0 to 1 over the content. For example, a value of 0.5 with 10 areas gives
         // 114 units, which falls in section 5.
         float contentPosition = ScrollableArea.Value * ScrollableArea.ContentLength;
-        int result = (int)(contentPosition / _contentHeight);
-        return result;
+        return (int)(contentPosition / _contentHeight);
     }
 
     /// <summary>
@@ -51,7 +50,7 @@ public class MapController : MonoBehaviour {
         for (int i = min; i <= max; ++i) {
 
             if (!SpawnedAreas.ContainsKey(i)) {
-                GameObject go = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Maps/" + Areas[i].PrefabName));
+                GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Maps/" + Areas[i].PrefabName));
                 go.transform.parent = ScrollableArea.contentContainer.transform;
                 // Sections stack downward, each one placed 22.8 units below the previous one.
                 go.transform.localPosition = new Vector3(0f, -i * _contentHeight, 0f);
