@@ -20,23 +20,23 @@ public class MapScreenView : View<MainMenuViewModel>
         // ShowStartScreen does.
         BackButton.OnClick += () => Model.Screen = MainMenuScreen.StartScreen;
 
-        int num = 0;
-        // Buttons are created once, in the order of LevelNetworkController.Levels; num is both the
-        // stacking index and the level index passed to each button.
+        int levelNum = 0;
+        // Buttons are created once, in the order of LevelNetworkController.Levels; levelNum is both
+        // the stacking index and the level index passed to each button.
         foreach (var item in LevelNetworkController.Levels)
         {
             var lsbutton = InstantiateView(LevelStartButtonPrefab, Model, new Vector3(0, 50, 0));
             lsbutton.transform.parent = ParentObject;
-            // Each button sits Delta apart on y: with Delta -100 the third level (num 2) lands at
-            // y -200.
-            lsbutton.transform.localPosition = new Vector3(0, Delta * num, 0);
+            // Each button sits Delta apart on y: with Delta -100 the third level (levelNum 2) lands
+            // at y -200.
+            lsbutton.transform.localPosition = new Vector3(0, Delta * levelNum, 0);
             LevelStartButtonScript tempButtonScript = lsbutton.GetComponent<LevelStartButtonScript>();
             if (tempButtonScript != null)
             {
                 tempButtonScript.PlayButton = PlayButton;
-                tempButtonScript.SetLevelInfo(num, item.LevelDesignFile, item.Name, item.Thumbnail, item.Paywall, item.Price);
+                tempButtonScript.SetLevelInfo(levelNum, item.LevelDesignFile, item.Name, item.Thumbnail, item.Paywall, item.Price);
             }
-            num++;
+            levelNum++;
         }
         //reset content length
         LevelScrollableArea.ContentLength = LevelScrollableArea.MeasureContentLength();
