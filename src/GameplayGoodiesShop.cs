@@ -28,7 +28,7 @@ public class GameplayGoodiesShop : GameplayWindowControllerBase {
         V4VCButton.CheckIfAvailable();
     }
 
-    void HidePleaseWaitMessageOnSuccess(PurchasableVirtualItem vItem, string shit) {
+    void HidePleaseWaitMessageOnSuccess(PurchasableVirtualItem vItem, string payload) {
         HidePleaseWaitMessage();
     }
 

@@ -165,7 +165,7 @@ public class GoodiesShopView : View<MainMenuViewModel>
         base.Start();
     }
 
-    private void HidePleaseWaitMessageOnSuccess(PurchasableVirtualItem vItem, string shit)
+    private void HidePleaseWaitMessageOnSuccess(PurchasableVirtualItem vItem, string payload)
     {
         HidePleaseWaitMessage();
     }
