@@ -32,7 +32,7 @@ public class GameplayTutorialDialogs : MonoBehaviour
     private class TutorialDialogGroup
     {
         public float Time;
-        public List<GameplayTutorialDialogs.TutorialDialogPhrase> Phrases;
+        public List<TutorialDialogPhrase> Phrases;
     }
 
     public enum LockState
@@ -262,7 +262,7 @@ public class GameplayTutorialDialogs : MonoBehaviour
         foreach (TutorialDialogPhrase phrase in source)
         {
             // Grouping compares float times exactly; only equal literals share a group.
-            TutorialDialogGroup tutorialDialogGroup = grouppedPhrases.FirstOrDefault((TutorialDialogGroup g) => g.Time == phrase.Time);
+            TutorialDialogGroup tutorialDialogGroup = grouppedPhrases.FirstOrDefault(g => g.Time == phrase.Time);
             if (tutorialDialogGroup == null)
             {
                 tutorialDialogGroup = new TutorialDialogGroup
@@ -275,9 +275,9 @@ public class GameplayTutorialDialogs : MonoBehaviour
             tutorialDialogGroup.Phrases.Add(phrase);
         }
         // Groups are sorted by time so the coroutine waits for each one in turn.
-        _grouppedPhrases = grouppedPhrases.OrderBy((TutorialDialogGroup g) => g.Time).ToList<TutorialDialogGroup>();
+        _grouppedPhrases = grouppedPhrases.OrderBy(g => g.Time).ToList();
         _startTime = Time.time;
-        StartCoroutine(this.ShowTutorialDialogs());
+        StartCoroutine(ShowTutorialDialogs());
     }
 
     IEnumerator ShowTutorialDialogs()
