@@ -3,8 +3,8 @@ using UnityEngine;
 public class HullShowcaseView : View<HullViewModel> {
 	public tk2dSprite PlateSprite;
 	public tk2dSprite HullSprite;
-	public UnityEngine.GameObject FocusFrame;
-	public UnityEngine.GameObject LockedFrame;
+	public GameObject FocusFrame;
+	public GameObject LockedFrame;
 
 	public override void Bind () {
 		ViewBindings.BindProperty(this, 
