@@ -26,7 +26,7 @@ public class NetworkRequestHelper : MonoBehaviour
     public static void Post(string url, Dictionary<string, string> parameters, Action<string> onComplete, Action<ErrorNetworkModel> onError)
     {
         WWWForm form = new WWWForm();
-        form.AddField("api", 2);
+        form.AddField("api", PlayerInfoBuffer.Api);
         foreach (var item in parameters)
         {
             form.AddField(item.Key, item.Value);
