@@ -82,7 +82,7 @@ public class ObjectsCache: MonoBehaviour
         var objects = new GameObject[count];
         for (int i = 0; i < count; ++i)
         {
-            var gobject = (GameObject)Instantiate(obj);
+            var gobject = Instantiate(obj);
 
             if (gobject == null)
             {
