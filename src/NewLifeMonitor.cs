@@ -61,7 +61,7 @@ public class NewLifeMonitor : MonoBehaviour
         if (!UserController.Initialized)
             yield break;
 
-        float _checkStartTime = Time.time;
+        float checkStartTime = Time.time;
         
         while (true)
         {
@@ -71,7 +71,7 @@ public class NewLifeMonitor : MonoBehaviour
                 continue;
             }
 
-            if (Time.time - _checkStartTime < UserController.NetworkModel.TimeTillNewLife)
+            if (Time.time - checkStartTime < UserController.NetworkModel.TimeTillNewLife)
             {
                 yield return null;
                 continue;
@@ -84,7 +84,7 @@ public class NewLifeMonitor : MonoBehaviour
             var playerview = FindObjectOfType<View<PlayerViewModel>>();
             if (playerview != null && playerview.Model != null)
                 playerview.Model.Lives++;
-            _checkStartTime = Time.time;
+            checkStartTime = Time.time;
             // Setting the wait to 30 minutes (1800 seconds) also calls ResetTime, which replaces
             // this enumerator, so the loop never runs a second time.
             UserController.NetworkModel.TimeTillNewLife = 30 * 60;

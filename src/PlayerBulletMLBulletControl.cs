@@ -58,9 +58,9 @@ public class PlayerBulletMLBulletControl : RigidbodyBulletScript, IBasePlayerBul
     }
     #endregion
     
-    private IEnumerator wait(System.Action a)
+    private IEnumerator wait(System.Action action)
     {
         yield return new WaitForSeconds(0.1f);
-        a();
+        action();
     }
 }
