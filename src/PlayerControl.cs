@@ -120,8 +120,8 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
     /// </summary>
     private float _paidBombLastUse;
 
-    private bool _Armorharassing;
-    private bool _Armorharassing2;
+    private bool _lowStageOn;
+    private bool _alarmStageOn;
 
     private IEnumerator _shakeScreenEnumerator;
     #endregion
@@ -330,22 +330,22 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
         // Each stage's effects switch on once per crossing, and the flags stop a repeat. The
         // !HealthVerylow test means one hit from above a third straight into the bottom tenth
         // skips the low stage.
-        if (Healthlow && !_Armorharassing && !HealthVerylow)
+        if (Healthlow && !_lowStageOn && !HealthVerylow)
         {
             ArmorSource.gameObject.SetActive(true);
             Fireobject.SetActive(true);
-            _Armorharassing = true;
+            _lowStageOn = true;
             _healthbar.ChangeColor(1);
         }
         // The alarm stage replaces the low stage, so it turns the armor sound off and clears its
         // flag. ReceiveHealing relies on that to turn the low stage back on.
-        if (HealthVerylow && !_Armorharassing2)
+        if (HealthVerylow && !_alarmStageOn)
         {
             ArmorSource.gameObject.SetActive(false);
             Alarmsource.gameObject.SetActive(true);
             FullFireobject.SetActive(true);
-            _Armorharassing = false;
-            _Armorharassing2 = true;
+            _lowStageOn = false;
+            _alarmStageOn = true;
             _healthbar.ChangeColor(2);
         }
 
@@ -382,20 +382,20 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
             _health -= damage;
         }
 
-        if (Healthlow && !_Armorharassing && !HealthVerylow)
+        if (Healthlow && !_lowStageOn && !HealthVerylow)
         {
             ArmorSource.gameObject.SetActive(true);
             Fireobject.SetActive(true);
-            _Armorharassing = true;
+            _lowStageOn = true;
             _healthbar.ChangeColor(1);
         }
-        if (HealthVerylow && !_Armorharassing2)
+        if (HealthVerylow && !_alarmStageOn)
         {
             ArmorSource.gameObject.SetActive(false);
             Alarmsource.gameObject.SetActive(true);
             FullFireobject.SetActive(true);
-            _Armorharassing = false;
-            _Armorharassing2 = true;
+            _lowStageOn = false;
+            _alarmStageOn = true;
             _healthbar.ChangeColor(2);
         }
 
@@ -437,21 +437,21 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
         {
             Alarmsource.gameObject.SetActive(false);
             FullFireobject.SetActive(false);
-            _Armorharassing2 = false;
+            _alarmStageOn = false;
             _healthbar.ChangeColor(1);
         }
         if (Healthlow == false)
         {
             ArmorSource.gameObject.SetActive(false);
             Fireobject.SetActive(false);
-            _Armorharassing = false;
+            _lowStageOn = false;
             _healthbar.ChangeColor(0);
         }
-        else if (Healthlow && !_Armorharassing && !HealthVerylow)
+        else if (Healthlow && !_lowStageOn && !HealthVerylow)
         {
             ArmorSource.gameObject.SetActive(true);
             Fireobject.SetActive(true);
-            _Armorharassing = true;
+            _lowStageOn = true;
             _healthbar.ChangeColor(1);
         }
         _lastHealTime = Time.time;
@@ -471,14 +471,14 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
         _isDying = true;
         ArmorSource.gameObject.SetActive(false);
         Fireobject.SetActive(false);
-        _Armorharassing = false;
+        _lowStageOn = false;
         Alarmsource.gameObject.SetActive(false);
         FullFireobject.SetActive(false);
         ExplosionObject.SetActive(true);
         yield return new WaitForSeconds(1.25f);
         ExplosionObject2.SetActive(true);
         yield return new WaitForSeconds(0.5f);
-        _Armorharassing2 = false;
+        _alarmStageOn = false;
         Shop.ShowReviveWindow();
         yield return null;
     }
@@ -939,9 +939,9 @@ public class PlayerControl : MonoBehaviour, IPlayerShip, IPlayerStats
     {
         while (true)
         {
-            int _tempcombo = _comboCounter;
+            int tempCombo = _comboCounter;
             yield return new WaitForSeconds(1.75f);
-            if (_tempcombo == _comboCounter)
+            if (tempCombo == _comboCounter)
             {
                 _comboCounter = 0;
             }
