@@ -9,7 +9,6 @@ public class PlayerController : Controller
 
     public PlayerController()
     {
-        return;
     }
 
     /// <summary>
@@ -197,11 +196,11 @@ public class PlayerController : Controller
                 _player.Scroller.MainMenu.WeaponSelectedAtShop = _player.Scroller.MainMenu.WeaponSelectedAtShop;
                 _player.EquippedHull = _player.EquippedHull;
             },
-            delegate (string s)
+            delegate (string error)
         {
             // Connection errors offer a retry that repeats the whole equip; session and account
             // errors send the player back to LoginScene; unknown errors quit.
-            switch (s)
+            switch (error)
             {
                 case "ConnectionFailed":
                     DialogBox.ShowTranslatedWindow("Error_ConnectionFailed", "MessageBox_CloseButton", "MessageBox_RetryButton",
@@ -504,14 +503,14 @@ public class PlayerController : Controller
             hull.EquippedFrontWeapons = new List<WeaponViewModel>(hull.FrontWeaponSlots);
             hull.EquippedRearWeapons = new List<WeaponViewModel>(hull.RearWeaponSlots);
 
-            foreach (WeaponViewModel weapon in weapons.Value.FrontWeapons.Select(weapon1 => _player.OwnedWeapons.FirstOrDefault(w => w.ItemId == weapon1)))
+            foreach (WeaponViewModel weapon in weapons.Value.FrontWeapons.Select(weaponId => _player.OwnedWeapons.FirstOrDefault(w => w.ItemId == weaponId)))
             {
                 // An equipped id the player doesn't own is swapped for the first owned front
                 // weapon, or null when none is owned.
                 hull.EquippedFrontWeapons.Add(weapon ?? _player.OwnedWeapons.FirstOrDefault(w => w.Type == WeaponType.Front));
             }
 
-            foreach (WeaponViewModel weapon in weapons.Value.RearWeapons.Select(weapon1 => _player.OwnedWeapons.FirstOrDefault(w => w.ItemId == weapon1)))
+            foreach (WeaponViewModel weapon in weapons.Value.RearWeapons.Select(weaponId => _player.OwnedWeapons.FirstOrDefault(w => w.ItemId == weaponId)))
             {
                 hull.EquippedRearWeapons.Add(weapon ?? _player.OwnedWeapons.FirstOrDefault(w => w.Type == WeaponType.Rear));
             }
@@ -527,8 +526,7 @@ public class PlayerController : Controller
         {
             // FirstOrDefault gives null for an unknown hull id; CheckHullOwnage below then swaps a
             // null or unowned hull for an owned one.
-            HullViewModel hull = _player.Scroller.Hulls.FirstOrDefault(h => h.ItemId == UserController.NetworkModel.CurrentHull);
-            _player.EquippedHull = hull;
+            _player.EquippedHull = _player.Scroller.Hulls.FirstOrDefault(h => h.ItemId == UserController.NetworkModel.CurrentHull);
         }
         catch (ArgumentOutOfRangeException)
         {
