@@ -121,10 +121,10 @@ public class PlayerMovementController : MonoBehaviour {
 			
 		_targetPosition.z = 0.0f;
 		
-		var afterClamp = _targetPosition - beforeClamp;
+		var clampCorrection = _targetPosition - beforeClamp;
 		
 		// For example, a target x of 9 is clamped to 7, adding -2 to the offset.
-		_touchOffset += afterClamp;
+		_touchOffset += clampCorrection;
 				
 		var direction = (_targetPosition - _playerTransform.position).normalized;
 		var distance = Vector3.Distance(_playerTransform.position, _targetPosition);
