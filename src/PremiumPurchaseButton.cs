@@ -206,10 +206,10 @@ public class PremiumPurchaseButton : View<MainMenuViewModel> {
     /// <summary>
     /// True shows the owned label and hides the price text and icon; false does the reverse.
     /// </summary>
-    public void RefreshLabels(bool var) {
-        OwnageTextMesh.SetActive(var);
-        PriceText.SetActive(!var);
-        PriceIcon.SetActive(!var);
+    public void RefreshLabels(bool owned) {
+        OwnageTextMesh.SetActive(owned);
+        PriceText.SetActive(!owned);
+        PriceIcon.SetActive(!owned);
     }
 
 }

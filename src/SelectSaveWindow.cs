@@ -158,18 +158,18 @@ public class SelectSaveWindow : View<ScrollerViewModel>
         _LinkedSM.text = linkedModel.PremiumCoins.ToString("D");
 
         // A hull id with no matching entry leaves the ship sprite as it was rather than failing.
-        var hull1 =
+        var localHull =
             Model.Hulls.FirstOrDefault(model => model.ItemId == UserController.NetworkModel.CurrentHull);
-        if (hull1 != null)
+        if (localHull != null)
         {
-            _LocalShip.SetSprite(hull1.Sprite);
+            _LocalShip.SetSprite(localHull.Sprite);
         }
 
-        var hull2 =
+        var linkedHull =
             Model.Hulls.FirstOrDefault(model => model.ItemId == linkedModel.CurrentHull);
-        if (hull2 != null)
+        if (linkedHull != null)
         {
-            _LinkedShip.SetSprite(hull2.Sprite);
+            _LinkedShip.SetSprite(linkedHull.Sprite);
         }
 
         this.gameObject.SetActive(true);
