@@ -531,8 +531,7 @@ public class UserNetworkModel
     {
         try
         {
-            var reader = JsonMapper.ToObject(json);
-            return Update(reader);
+            return Update(JsonMapper.ToObject(json));
         }
         catch (JsonException)
         {
@@ -544,164 +543,164 @@ public class UserNetworkModel
     /// A reply with Success false must carry "Error", or the cast throws. On success, UserUpdated
     /// fires once, and only if at least one known key was present.
     /// </summary>
-    public bool Update(JsonData readerp) 
+    public bool Update(JsonData reader) 
     { 
         bool isUpdated= false;
 
-        Success = (bool)readerp["Success"];
+        Success = (bool)reader["Success"];
         if (!Success)
         {
-            Error = (string)readerp["Error"];
+            Error = (string)reader["Error"];
             if (_onError != null)
                 _onError(Error);
             return false;
         }
         Error = string.Empty;
 
-        if (readerp.ContainsKey("SocialId"))
+        if (reader.ContainsKey("SocialId"))
         { 
-            SocialId= (string)readerp["SocialId"];
+            SocialId= (string)reader["SocialId"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("PlatformId"))
+        if (reader.ContainsKey("PlatformId"))
         { 
-            PlatformId = (string)readerp["PlatformId"];
+            PlatformId = (string)reader["PlatformId"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("Coins"))
+        if (reader.ContainsKey("Coins"))
         { 
-            Coins = (int)readerp["Coins"];
+            Coins = (int)reader["Coins"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("CurrentHull"))
+        if (reader.ContainsKey("CurrentHull"))
         { 
-            CurrentHull= (int)readerp["CurrentHull"];
+            CurrentHull= (int)reader["CurrentHull"];
             isUpdated = true;
         }
                 
-        if (readerp.ContainsKey("GameId"))
+        if (reader.ContainsKey("GameId"))
         { 
-            GameId = (string)readerp["GameId"];
+            GameId = (string)reader["GameId"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("Level"))
+        if (reader.ContainsKey("Level"))
         { 
-            Level = (int)readerp["Level"];
+            Level = (int)reader["Level"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("Lives"))
+        if (reader.ContainsKey("Lives"))
         { 
-            Lives= (int)readerp["Lives"];
+            Lives= (int)reader["Lives"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("OwnedHulls"))
+        if (reader.ContainsKey("OwnedHulls"))
         {
-            OwnedHulls = new int[readerp["OwnedHulls"].Count];
-            for(int i = 0; i < readerp["OwnedHulls"].Count; i++)
-                OwnedHulls[i] = (int)readerp["OwnedHulls"][i];
+            OwnedHulls = new int[reader["OwnedHulls"].Count];
+            for(int i = 0; i < reader["OwnedHulls"].Count; i++)
+                OwnedHulls[i] = (int)reader["OwnedHulls"][i];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("OwnedWeapons"))
+        if (reader.ContainsKey("OwnedWeapons"))
         {
-            OwnedWeapons = new int[readerp["OwnedWeapons"].Count];
-            for (int i = 0; i < readerp["OwnedWeapons"].Count; i++)
-                OwnedWeapons[i] = (int)readerp["OwnedWeapons"][i];
+            OwnedWeapons = new int[reader["OwnedWeapons"].Count];
+            for (int i = 0; i < reader["OwnedWeapons"].Count; i++)
+                OwnedWeapons[i] = (int)reader["OwnedWeapons"][i];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("TimeTillNewLife"))
+        if (reader.ContainsKey("TimeTillNewLife"))
         { 
-            TimeTillNewLife = (double)readerp["TimeTillNewLife"];
+            TimeTillNewLife = (double)reader["TimeTillNewLife"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("GiftState"))
+        if (reader.ContainsKey("GiftState"))
         { 
-            GiftState = (int)readerp["GiftState"];
+            GiftState = (int)reader["GiftState"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("Experience"))
+        if (reader.ContainsKey("Experience"))
         { 
-            Experience = (int)readerp["Experience"];
+            Experience = (int)reader["Experience"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("ProgressLocation"))
+        if (reader.ContainsKey("ProgressLocation"))
         { 
-            ProgressLocation = (int)readerp["ProgressLocation"];
+            ProgressLocation = (int)reader["ProgressLocation"];
             isUpdated = true;
         }        
-        if (readerp.ContainsKey("CurrentLocation"))
+        if (reader.ContainsKey("CurrentLocation"))
         { 
-            CurrentLocation = (int)readerp["CurrentLocation"];
+            CurrentLocation = (int)reader["CurrentLocation"];
             isUpdated = true;
         }        
         // Some keys also skip explicit nulls; in the keys above, a null value throws on the cast.
-        if (readerp.ContainsKey("CurrentLocationCheckpoint") && readerp["CurrentLocationCheckpoint"] != null)
+        if (reader.ContainsKey("CurrentLocationCheckpoint") && reader["CurrentLocationCheckpoint"] != null)
         { 
-            CurrentLocationCheckpoint = (string)readerp["CurrentLocationCheckpoint"];
+            CurrentLocationCheckpoint = (string)reader["CurrentLocationCheckpoint"];
             isUpdated = true;
         }        
-        if (readerp.ContainsKey("PremiumCoins"))
+        if (reader.ContainsKey("PremiumCoins"))
         { 
-            PremiumCoins= (int)readerp["PremiumCoins"];
+            PremiumCoins= (int)reader["PremiumCoins"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("UserScoreList") && readerp["UserScoreList"] != null)
-        {   UserScoreList = (string)readerp["UserScoreList"];
+        if (reader.ContainsKey("UserScoreList") && reader["UserScoreList"] != null)
+        {   UserScoreList = (string)reader["UserScoreList"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("Perks") && readerp["Perks"] != null)
+        if (reader.ContainsKey("Perks") && reader["Perks"] != null)
         {
-            Perks = (string)readerp["Perks"];
+            Perks = (string)reader["Perks"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("Bombs") && readerp["Bombs"] != null)
+        if (reader.ContainsKey("Bombs") && reader["Bombs"] != null)
         {
-            Bombs = (int)readerp["Bombs"];
+            Bombs = (int)reader["Bombs"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("CoinMagnet") && readerp["CoinMagnet"] != null)
+        if (reader.ContainsKey("CoinMagnet") && reader["CoinMagnet"] != null)
         {
-            CoinMagnet = (bool)readerp["CoinMagnet"];
+            CoinMagnet = (bool)reader["CoinMagnet"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("ExtraHealth") && readerp["ExtraHealth"] != null)
+        if (reader.ContainsKey("ExtraHealth") && reader["ExtraHealth"] != null)
         {
-            ExtraHealth = (bool)readerp["ExtraHealth"];
+            ExtraHealth = (bool)reader["ExtraHealth"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("GameplayTutorialCompleted") && readerp["GameplayTutorialCompleted"] != null)
+        if (reader.ContainsKey("GameplayTutorialCompleted") && reader["GameplayTutorialCompleted"] != null)
         {
-            GameplayTutorialCompleted = (bool)readerp["GameplayTutorialCompleted"];
+            GameplayTutorialCompleted = (bool)reader["GameplayTutorialCompleted"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("MenuTutorialPart1Completed") && readerp["MenuTutorialPart1Completed"] != null)
+        if (reader.ContainsKey("MenuTutorialPart1Completed") && reader["MenuTutorialPart1Completed"] != null)
         {
-            MenuTutorialPart1Completed = (bool)readerp["MenuTutorialPart1Completed"];
+            MenuTutorialPart1Completed = (bool)reader["MenuTutorialPart1Completed"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("MenuTutorialPart2Completed") && readerp["MenuTutorialPart2Completed"] != null)
+        if (reader.ContainsKey("MenuTutorialPart2Completed") && reader["MenuTutorialPart2Completed"] != null)
         {
-            MenuTutorialPart2Completed = (bool)readerp["MenuTutorialPart2Completed"];
+            MenuTutorialPart2Completed = (bool)reader["MenuTutorialPart2Completed"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("Paywall") && readerp["Paywall"] != null)
+        if (reader.ContainsKey("Paywall") && reader["Paywall"] != null)
         {
-            Paywall = (int)readerp["Paywall"];
+            Paywall = (int)reader["Paywall"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("StarmatterToday") && readerp["StarmatterToday"] != null)
+        if (reader.ContainsKey("StarmatterToday") && reader["StarmatterToday"] != null)
         {
-            StarmatterToday = (int)readerp["StarmatterToday"];
+            StarmatterToday = (int)reader["StarmatterToday"];
             isUpdated = true;
         }
-        if (readerp.ContainsKey("V4VCStarmatter") && readerp["V4VCStarmatter"] != null)
+        if (reader.ContainsKey("V4VCStarmatter") && reader["V4VCStarmatter"] != null)
         {
-            V4VCStarmatter = (int)readerp["V4VCStarmatter"];
+            V4VCStarmatter = (int)reader["V4VCStarmatter"];
             isUpdated = true;
         }
 
-        if (readerp.ContainsKey("MaxV4VCStarmatter") && readerp["MaxV4VCStarmatter"] != null)
+        if (reader.ContainsKey("MaxV4VCStarmatter") && reader["MaxV4VCStarmatter"] != null)
         {
-            MaxV4VCStarmatter = (int)readerp["MaxV4VCStarmatter"];
+            MaxV4VCStarmatter = (int)reader["MaxV4VCStarmatter"];
             isUpdated = true;
         }
 
