@@ -39,7 +39,7 @@ public class RandomExplosion : Explosion {
 		// The first blast fires at once because _deltaTime starts at 0; each later gap is random
 		// between minTime and maxTime.
 		if (Time.time - _lastExpTime > _deltaTime) {
-            var BuoExp = ObjectsCache.SharedObjectsCache.GetGameObject(Explosions [Random.Range (0, Explosions.Length)], transform.position + new Vector3(Random.Range (minRange, maxRange), Random.Range (minRange, maxRange), 0.1f));
+            ObjectsCache.SharedObjectsCache.GetGameObject(Explosions [Random.Range (0, Explosions.Length)], transform.position + new Vector3(Random.Range (minRange, maxRange), Random.Range (minRange, maxRange), 0.1f));
 			_lastExpTime = Time.time;
 			_deltaTime = Random.Range (minTime, maxTime);
 			_i++;

@@ -10,12 +10,11 @@ public static class ShuffleList
     /// </summary>
     public static void Shuffle<T>(this IList<T> list)
     {
-        var rng = Rng;
         int n = list.Count;
         while (n > 1)
         {
             n--;
-            int k = rng.Next(n + 1);
+            int k = Rng.Next(n + 1);
             T value = list[k];
             list[k] = list[n];
             list[n] = value;

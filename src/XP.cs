@@ -18,7 +18,7 @@ public class XP : MonoBehaviour {
 			maxexp = ExpFormula(i,maxexp);
 		}
 
-		currentexp = (float)_xp/maxexp;
+		currentexp = _xp/maxexp;
 		XPBar.clipTopRight = new Vector2 (currentexp, 1f);
 	}
 
