@@ -7,14 +7,14 @@ using UnityEngine;
 class BackgroundMover : MonoBehaviour
 { 
 	public Vector3 Speed;
-	protected Transform _cachedTransform;
+	protected Transform _cachcedTransform;
     protected float _startTime;
     protected float _truespeed = 1.0f;
     public bool debug = false;
 
 	public void Start()
 	{
-		_cachedTransform = transform;
+		_cachcedTransform = transform;
         _startTime = Time.time;
 	}
 
@@ -27,7 +27,7 @@ class BackgroundMover : MonoBehaviour
 	    // MoveTimer below 50 makes the slowdown start at once.
 	    if (Time.time - _startTime < PlayerInfoBuffer.LevelData.MoveTimer - 50)
 	    {
-            _cachedTransform.localPosition += Speed * Time.deltaTime;
+            _cachcedTransform.localPosition += Speed * Time.deltaTime;
 	    }
         else if (_truespeed > 0.0001)
 	    {
@@ -35,7 +35,7 @@ class BackgroundMover : MonoBehaviour
             // 0.99966 per frame. It stops updating below 0.0001.
             _truespeed = _truespeed / (1 + Time.smoothDeltaTime / 49f);
 
-            _cachedTransform.localPosition += Speed * _truespeed * Time.deltaTime;
+            _cachcedTransform.localPosition += Speed * _truespeed * Time.deltaTime;
 	    }
 	}
 }

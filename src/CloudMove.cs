@@ -8,7 +8,7 @@ class CloudMove : BackgroundMover {
 	public void Update() {
         if (Time.time - _startTime < PlayerInfoBuffer.LevelData.MoveTimer - 50)
         {
-            _cachedTransform.localPosition += Speed * Time.deltaTime;
+            _cachcedTransform.localPosition += Speed * Time.deltaTime;
         }
         else
         {
@@ -16,7 +16,7 @@ class CloudMove : BackgroundMover {
             {
                 _truespeed = _truespeed / 1.00034f;
             }
-            _cachedTransform.localPosition += Speed * _truespeed * Time.deltaTime;
+            _cachcedTransform.localPosition += Speed * _truespeed * Time.deltaTime;
         }
     }
 }
